@@ -1,0 +1,9 @@
+namespace Platformer
+{
+    public interface IMob
+    {
+        bool TouchingWiz { get; set; }
+        bool AttackWiz { get; set; }
+        void Hit(int damage);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Platformer
+{
+	public interface IMob
+	{
+		void Update();
+		void Hit (int damage);
+
+		void Draw();
+
+		Rect Rect{get;}
+	}
+}

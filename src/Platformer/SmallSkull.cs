@@ -1,0 +1,550 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Platformer
+{
+    [System.Serializable]
+    public class SmallSkull : IMob
+    {
+        private GameScreen _gameScreen;
+        private Rect _rect = new Rect();
+
+        #region Mob
+        #region fields
+        public Vector2 mapPosition;
+        public Vector2 ordMapPosition;
+        public Vector2 direction;
+        public int height = 100;
+        private Animation _anim;
+        public GameObject _model = null;
+        private float _speed;
+        public int wobject_num = 0;
+        public int _wobject_on = 0;
+        private int _stop = 0;
+        private int _death = 0;
+        private int _hit = 0;
+        private Color tilecolour = Color.white;
+        public bool ActiveItem = false;
+        private int statn = 0;
+        private Vector2 acidsel;
+        private List<Fire> _fires;
+
+
+        public CharacterController _control;
+        private int _animateCounter = 0;
+        private int _animateCount = 8;
+        public int lv = 5;
+
+        public int kx = 0;
+        public int ky = 0;
+        public int t = 0;
+        int fx = 0;
+        int fy = 0;
+
+        public GameObject _go;
+        public Transform _trans;
+        private Renderer[] _rend;
+        private Color _orgColour;
+
+        private Shader _transShader = Shader.Find("Unlit/Transparent Color");
+        private Shader _nonTransShader = Shader.Find("Standard");
+        private float _fade = 0;
+        private int hit = 0;
+        #endregion
+        public SmallSkull()
+        {
+            _speed = GameScreen.speed;
+        }
+        public SmallSkull(ref Map map, ref GameScreen gameScreen, Vector2 startPos, ref Wizard wizard, ref List<Fire> fires, ref int height)
+        {
+            _fires = fires;
+            _gameScreen = gameScreen;
+            mapPosition = (Vector2)GameScreen.ConvertFromMap2(new Vector3((startPos.x + 0.05f) / 6.25f, (startPos.y - .11f) / 6.25f, (float)height));
+            ordMapPosition = (Vector2)new Vector3(mapPosition.x, mapPosition.y, (float)height);
+            _speed = GameScreen.speed;
+            _go = GameScreen.CreateSprite2(0, 0, GameScreen.SmallSkull, height);
+            _go.name = "MobM" + MapLoad.gMapState._smallskull.Count;
+            _trans = _go.transform;
+            _control = _go.GetComponentsInChildren<CharacterController>()[0];
+
+            foreach (Transform trans in _trans)
+            {
+                if (trans.CompareTag("Model"))
+                    _model = trans.gameObject;
+            }
+            wobject_on = 2;
+            goSetActive(false);
+            this.height = height;
+        }
+        #endregion
+
+        public bool TouchingWiz { get; set; }
+        public bool AttackWiz { get; set; }
+
+        #region Mob members
+        public int wobject_on
+        {
+            get { return _wobject_on; }
+            set
+            {
+                _wobject_on = value;
+                if (value > 0 && value < 7)
+                {
+                    if (_anim == null)
+                    {
+                        _anim = _go.GetComponentsInChildren<Animation>()[0];
+                    }
+                    if (_rend == null)
+                    {
+                        _rend = _go.GetComponentsInChildren<Renderer>();
+                        _orgColour = _rend[0].material.color;
+                    }
+                    goSetActive(true);
+                }
+                else
+                {
+                    goSetActive(false);
+                }
+            }
+        }
+
+        void goSetActive(bool value)
+        {
+            ActiveItem = value;
+            _go.SetActive(value);
+        }
+
+        public int tileSize
+        {
+            get { return GameScreen.tileSize; }
+        }
+
+        void setColour(Color newcolour)
+        {
+            foreach (var ren in _rend)
+            {
+                if (ren.gameObject.layer != 13)
+                {
+                    ren.material.color = newcolour;
+                }
+            }
+        }
+
+        public void Update()
+        {
+            if (_death == 0 && lv < 1)
+            {
+                ResetPos();
+                return;
+            }
+
+            if (_death > 0)
+            {
+                var flags = _control.Move(new Vector3(0, -0.01f, 0));
+                _death--;
+                return;
+            }
+
+            if (hit == 1)
+            {
+                setColour(_orgColour);
+                hit = 0;
+            }
+            else if (hit > 1)
+                hit--;
+
+            if (_hit > 0)
+            {
+                _hit--;
+                if (_hit == 1)
+                {
+                    if (soverlap())
+                    {
+                        MapLoad.gMapState._wizard.Hit(10);
+                    }
+                    _anim.CrossFade("idle");
+                    _stop = GameScreen.stopWait;
+                }
+                return;
+            }
+
+            if (soverlap())
+            {
+                _anim.CrossFade("attack3");
+                _hit = (int)(GameScreen.stopWait * 2);
+                return;
+            }
+
+
+            //check which way the actor is pointing
+            Quaternion targetRot = GetTargetDirection(direction);
+            //if the model is not facing the target, spin it around
+            if (_model.transform.rotation != targetRot)
+                _model.transform.rotation = Quaternion.Slerp(_model.transform.rotation, targetRot, Time.deltaTime * 4f);
+
+            if (_stop > 0)
+            {
+                _stop--;
+                return;
+            }
+
+            if (UnityEngine.Random.Range(1, 500) == 1)
+            {
+                statn = 1;
+            }
+
+            float wizX = MapLoad.gMapState._wizard.mapPosition.x;
+            float wizY = MapLoad.gMapState._wizard.mapPosition.y;
+            if (statn == 1)
+            {
+                wizX = ordMapPosition.x;
+                wizY = ordMapPosition.y;
+            }
+            int xoff = getXOff(wizX, wizY);
+            int yoff = getYOff(wizX, wizY);
+            direction.y = 0;
+            direction.x = 0;
+
+            float oldX = _trans.localPosition.x;
+            float oldZ = _trans.localPosition.z;
+
+            if (System.Math.Abs(mapPosition.x - (wizX + xoff)) > 1)
+            {
+                if (mapPosition.x < wizX + xoff)
+                {
+                    direction.x = 1;
+                }
+                if (mapPosition.x > wizX + xoff)
+                {
+                    direction.x = -1;
+                }
+            }
+            if (System.Math.Abs(mapPosition.y - (wizY + yoff)) > 1)
+            {
+                if (mapPosition.y < wizY + yoff)
+                {
+                    direction.y = -1;
+                }
+                if (mapPosition.y > wizY + yoff)
+                {
+                    direction.y = 1;
+                }
+            }
+
+            if (direction.x == 0 && direction.y == 0)
+                statn = 0;  // just go to wizard
+
+            Move();
+
+            if (oldX != _trans.localPosition.x || oldZ != _trans.localPosition.z)
+            {
+                _anim.CrossFade("run");
+            }
+            else
+            {
+                _anim.CrossFade("idle");
+                _stop = GameScreen.stopWait;
+            }
+
+        }
+
+        private void Move()
+        {
+            Vector3 dir = new Vector3(direction.x / 10, 0, (direction.y * -1) / 10);
+            int n = 0;
+            float gravity = -3;
+            if (_control.isGrounded)
+            {
+                n = 0;
+            }
+            if (!_control.isGrounded)
+            {
+                n++;
+            }
+            if (n == 1)
+                dir += _trans.TransformDirection(new Vector3(0, gravity * Time.deltaTime, 0));
+            CollisionFlags flags = _control.Move(dir);
+            GameScreen.SetMapPositon(_trans, ref mapPosition, ref height);
+        }
+
+        public void Hit(int damage)
+        {
+            lv = lv - damage; ;
+            if (lv < 1)
+            {
+                _anim.CrossFade("death");
+                _death = GameScreen.stopWait * 10;
+                MapLoad.gMapState._score++;
+                _go.layer = 12;
+                return;
+            }
+            else
+            {
+                _anim.CrossFade("block_hit");
+            }
+
+            setColour(Color.red);
+            hit = 5;
+            _stop = GameScreen.stopWait;
+        }
+
+        int getYOff(float x, float y)
+        {
+            float dis;
+            dis = x - mapPosition.x;
+            if (dis > 150)
+            {
+                return 50;
+            }
+            if (dis > 100)
+            {
+                return -50;
+            }
+            if (dis > 50)
+            {
+                return 30;
+            }
+            dis = mapPosition.x - x;
+            if (dis > 150)
+            {
+                return -50;
+            }
+            if (dis > 100)
+            {
+                return 50;
+            }
+            if (dis > 50)
+            {
+                return -30;
+            }
+            return 0;
+        }
+        int getXOff(float x, float y)
+        {
+            float dis;
+
+            dis = (System.Math.Abs(y) - System.Math.Abs(mapPosition.y));
+            if (dis > 150)
+            {
+                return 50;
+            }
+            if (dis > 100)
+            {
+                return -50;
+            }
+            if (dis > 50)
+            {
+                return 30;
+            }
+            dis = (System.Math.Abs(mapPosition.y) - System.Math.Abs(y));
+            if (dis > 150)
+            {
+                return -50;
+            }
+            if (dis > 100)
+            {
+                return 50;
+            }
+            if (dis > 50)
+            {
+                return -30;
+            }
+            return 0;
+        }
+        private Quaternion GetTargetDirection(Vector2 curdirection)
+        {
+            //get the target rotation based on curdirection
+            //and return it
+            int deg = 0;
+                    if (curdirection.x == 1 && curdirection.y == -1)
+                    {
+                        deg = 45;
+                    }
+            else        if (curdirection.x == 1 && curdirection.y == 0)
+                    {
+                        deg = 90;
+                    }
+            else        if (curdirection.x == 1 && curdirection.y == 1)
+                    {
+                        deg = 135;
+                    }
+            else       if (curdirection.x == 0 && curdirection.y == 1)
+                    {
+                        deg = 180;
+                    }
+            else      if (curdirection.x == -1 && curdirection.y == 1)
+                    {
+                        deg = 225;
+                    }
+            else      if (curdirection.x == -1 && curdirection.y == 0)
+                    {
+                        deg = 270;
+                    }
+            else      if (curdirection.x == -1 && curdirection.y == -1)
+                    {
+                        deg = 315;
+                    }
+            else      if (curdirection.x == 0 && curdirection.y == -1)
+                    {
+                        deg = 360;
+                    }
+            return Quaternion.Euler(0f, deg, 0f);
+        }
+        private void ResetPos()
+        {
+            TouchingWiz = false;
+            AttackWiz = false;
+            mapPosition.x = ordMapPosition.x;
+            mapPosition.y = ordMapPosition.y;
+            wobject_num = 45;
+            direction.x = 0;
+            direction.y = 0;
+            lv = 5;
+            _fade = 0;
+            _anim.CrossFade("run");
+            goSetActive(false);
+            _go.layer = 9;
+            setColour(new Color(_orgColour.r, _orgColour.g, _orgColour.b, _fade));
+            wobject_on = 400;
+        }
+        public void PutSkull()
+        {
+            _wobject_on = 2;
+            statn = UnityEngine.Random.Range(1, 3) - 1;
+            wobject_num = 33;
+            direction.x = 1;
+            direction.y = 0;
+            mapPosition.x = ordMapPosition.x;
+            mapPosition.y = ordMapPosition.y;
+        }
+        public void StartSkull()
+        {
+            ordMapPosition.x = mapPosition.x;
+            ordMapPosition.y = mapPosition.y;
+            Map.tileType maptile = MapLoad.gMapState._map.wgetworld((int)ordMapPosition.x, (int)ordMapPosition.y);
+            if (maptile == Map.tileType.Floor1)
+            {
+                wobject_on = -1;
+                return;
+            }
+            _fade = 0f;
+            if (_rend == null)
+            {
+                _rend = _go.GetComponentsInChildren<Renderer>();
+                _orgColour = _rend[0].material.color;
+            }
+            setTransparent();
+            setColour(new Color(1f, 1f, 1f, _fade));
+            if (_anim == null)
+            {
+                _anim = _go.GetComponentsInChildren<Animation>()[0];
+            }
+            _anim.CrossFade("run");
+            wobject_on = 6;
+            GameScreen.MoveGameObject4(ref _trans, mapPosition.x, mapPosition.y, (height - 100) / 100);
+        }
+        public void CreatSkull()
+        {
+            int curTile;
+            int xx = (int)mapPosition.x + tileSize / 2; ;
+            int yy = (int)mapPosition.y + tileSize / 2;
+            curTile = GetCurrentTile(xx, yy);
+            if (_fade < _orgColour.a)
+            {
+                setColour(new Color(_orgColour.r, _orgColour.g, _orgColour.b, _fade));
+                wobject_on = 6;
+                _fade += 0.1f;
+            }
+            else
+            {
+                _fade = 1f;
+                setColour(_orgColour);
+                setNonTransparent();
+                wobject_on = 1;
+            }
+        }
+        Vector2 NewPosition(Vector2 direction, int speed)
+        {
+            Vector2 newPos = new Vector2(mapPosition.x + (direction.x * speed), mapPosition.y + (direction.y * speed));
+            return newPos;
+        }
+
+        void UpdatePos(Vector2 direction, int speed)
+        {
+            Vector2 newPos = NewPosition(direction, speed);
+
+            mapPosition = newPos;
+        }
+        int GetCurrentTile(int x, int y)
+        {
+            return MapLoad.gMapState._map.wgetworldblock(x, y);
+        }
+        void SetCurrentTile(int x, int y, int tile)
+        {
+            MapLoad.gMapState._map.wputworldblock(x, y, tile);
+            MapLoad.gMapState._map.Update(x, y);
+        }
+
+        bool soverlap() { return TouchingWiz && AttackWiz; }
+
+        Fire soverlapFires()
+        {
+            return null;
+        }
+        #region draw
+        public void Draw()
+        {
+            GameScreen.OverDistance(ref mapPosition, ref _model, ActiveItem);
+        }
+
+        #endregion
+
+        public Rect Rect
+        {
+            get
+            {
+                _rect.x = mapPosition.x;
+                _rect.y = mapPosition.y;
+                _rect.width = 10;
+                _rect.height = 10;
+
+                return _rect;
+            }
+        }
+
+        #endregion
+
+        public void Reset()
+        {
+            if (_go != null)
+            {
+                UnityEngine.Object.DestroyImmediate(_go);
+                _go = null;
+            }
+        }
+
+        void setTransparent()
+        {
+            foreach (var ren in _rend)
+            {
+                if (ren.gameObject.layer != 13)
+                {
+                    ren.material.shader = _transShader;
+                }
+            }
+        }
+
+        void setNonTransparent()
+        {
+            foreach (var ren in _rend)
+            {
+                if (ren.gameObject.layer != 13)
+                {
+                    ren.material.shader = _nonTransShader;
+                }
+            }
+        }
+
+    }
+}

@@ -1,0 +1,29 @@
+/*
+ * Sets up a camera rig whose pivot is found through the camera rather than by name; subclasses
+ * that override Awake must call this one so m_Cam and m_Pivot are set.
+ */
+using UnityEngine;
+
+namespace UltimateJoystickExample.ThirdPerson {
+    public abstract class PivotBasedCameraRig : AbstractTargetFollower {
+        // This script is designed to be placed on the root object of a camera rig,
+        // comprising 3 gameobjects, each parented to the next:
+
+        // 	Camera Rig
+        // 		Pivot
+        // 			Camera
+
+        protected Transform m_Cam; // the transform of the camera
+        protected Transform m_Pivot; // the point at which the camera pivots around
+        protected Vector3 m_LastTargetPosition;
+
+
+        protected virtual void Awake() {
+            // find the camera in the object hierarchy
+            m_Cam = GetComponentInChildren<Camera>().transform;
+            // The pivot is whatever directly parents the first Camera found below the rig, so the
+            // camera must stay a direct child of the pivot.
+            m_Pivot = m_Cam.parent;
+        }
+    }
+}

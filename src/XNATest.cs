@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class XNATest : MonoBehaviour {
+    public static Platformer.PlatformerGame game;
+    public static GameObject soungGo;
+
+    // Use this for initialization
+    private void Start () {
+        DontDestroyOnLoad (this);
+        if(game == null) {
+            game = new Platformer.PlatformerGame ();
+            var obj = Resources.Load ("Prefabs/Sound");
+            var audioGo = (GameObject)Instantiate (obj);
+            audioGo.SetActive (false);
+            DontDestroyOnLoad (audioGo);
+            soungGo = audioGo;
+            var audioSource = audioGo.GetComponent<AudioSource> ();
+            if (audioSource == null) {
+                Platformer.MediaPlayer.AudioSource = audioGo.AddComponent<AudioSource>();
+            } else {
+                Platformer.MediaPlayer.AudioSource = audioSource;
+            }
+        }
+    }
+
+    void FixedUpdate () {
+        game.Update ();
+    }
+
+    private void Update () {
+        game.UpdateFPS ();
+    }
+}
