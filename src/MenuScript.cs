@@ -59,6 +59,11 @@ public class MenuScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
+        Gfx = Settings.Gfx;
+        Zoom = Settings.Zoom;
+        MusicOn = Settings.MusicOn;
+        Soundfx = Settings.Soundfx;
+
         if (Settings.MusicOn)
         {
             MediaPlayer.IsRepeating = true;
@@ -464,6 +469,8 @@ public class MenuScript : MonoBehaviour {
         PlayerPrefs.SetInt("Soundfx", Convert.ToInt16(Soundfx));
         PlayerPrefs.SetInt("Zoom", Convert.ToInt16(Zoom));
         PlayerPrefs.SetInt("GfxNew", Convert.ToInt16(Gfx));
+        // A new Settings loads the saved values back and applies them.
+        new Settings();
     }
 
     /// <summary>

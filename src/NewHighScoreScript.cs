@@ -13,6 +13,7 @@ public class NewHighScoreScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		HighScore.text = Platformer.MapLoad.gMapState._score.ToString();
 	}
 	
 	// Update is called once per frame

@@ -43,6 +43,14 @@ public class QuitScript : MonoBehaviour {
     {
         quitPanel.SetActive(false);
         PlatformerGame._gameMode = PlatformerGame.GameMode.Playing;
+        // A hub's exit 0 switched the player off: he goes back to his start and on again.
+        Wizard wizard = MapLoad.gMapState._wizard;
+        if (!wizard._go.activeSelf)
+        {
+            wizard.mapPosition = wizard.StartMapPosition;
+            wizard.Draw();
+            wizard._go.SetActive(true);
+        }
     }
 
     public void OnClickYes()

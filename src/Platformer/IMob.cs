@@ -10,5 +10,8 @@ namespace Platformer
 		void Draw();
 
 		Rect Rect{get;}
+
+		bool TouchingWiz { get; set; }
+		bool AttackWiz { get; set; }
 	}
 }

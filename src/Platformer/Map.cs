@@ -2755,7 +2755,7 @@ namespace Platformer
 
                 MapTile mapTile=MapLoad.gMapState._map.GetTile(tileX,tileY);
                 mapTile.destroy();
-                this.Update(tileX, tileY);
+                this.Update(px, py);
                 return true;
 
             }

@@ -163,6 +163,7 @@ namespace Platformer
                 // Map size is refreshed before any object moves so that distance and overlap
                 // checks this frame use current bounds.
                 MapLoad.gMapState._map.UpdateSize();
+                MapLoad.gMapState.TimerUpdate();
                 fc++;
                 // A shot sets fc back to 0, so this sweep of fire slots runs only after 500 frames
                 // without firing and frees projectiles that never ended by themselves.
@@ -869,7 +870,7 @@ namespace Platformer
                         }
                         collectedStars = collectedStars.PadRight(100);
                         MapLoad.gMapState.starCollected = MapLoad.gMapState.starCollected.PadRight(100);
-                        if (MapLoad.gMapState.starCollected.Substring(levelIndex, 1) != " ")
+                        if (collectedStars.Substring(levelIndex, 1) != " ")
                         {
                             finalStarValue = Convert.ToInt32(collectedStars.Substring(levelIndex, 1));
                         }
@@ -885,6 +886,8 @@ namespace Platformer
                         }
                     }
                     MapLoad.gMapState.starCount = 0;
+                    MapLoad.gMapState.goldCount = 0;
+                    MapLoad.gMapState.bossCount = 0;
 
                     // Progress unlocks the next level: leaving level 19 records 21, which skips
                     // the next hub, leaving 13 records 14, and leaving a hub records nothing,
@@ -1359,6 +1362,7 @@ namespace Platformer
             SetStartPos();
             AddExitHelper();
             SetStars();
+            MapLoad.gMapState.TimerUpdateStart(0);
         }
         /// <summary>
         /// Reads the level type letter and target from the map string, defaulting to "X" and 3; a

@@ -82,6 +82,7 @@ namespace Platformer
             wobject_num = 79;
             maxdistance = dist * 2;
             distance = 0;
+            _damage = damage;
         }
         public void StartBall(Vector2 newdirection, int height, float speed, int dist)
         {
@@ -138,7 +139,7 @@ namespace Platformer
         public void HitWiz()
         {
             wobject_on = 0;
-            MapLoad.gMapState._wizard.Hit(2);
+            MapLoad.gMapState._wizard.Hit(_damage);
 
         }
         public void HitSpecial(int x, int y)

@@ -375,7 +375,7 @@ namespace Platformer
 			#endregion power
 
 			#region changeplatform
-			if ((power >= Map.tileType.Up && power <= Map.tileType.Down) && _pickeupkey == 0)
+			if ((power == Map.tileType.Up || power == Map.tileType.Down) && _pickeupkey == 0)
 			{
 				if (MapLoad.gMapState._map.platformToMove == null || MapLoad.gMapState._map.platformToMove.Count == 0)
 				{
