@@ -66,14 +66,30 @@ namespace Play
 			switch (words[0])
 			{
 				case "press":
+					// Held for the frames, then released for one more frame so GetKeyUp fires.
 					if (count < 2 || !Frames(words, 2, out frames)) return false;
-					Press(words[1].Split('+'), frames);
+					List<KeyCode> keys = new List<KeyCode>();
+					foreach (string name in words[1].Split('+'))
+					{
+						KeyCode key;
+						if (!Enum.TryParse(name, true, out key))
+						{
+							output.WriteLine("unknown key " + name);
+							return true;
+						}
+						keys.Add(key);
+					}
+					SetKeys(keys, true);
+					Frames(frames);
+					SetKeys(keys, false);
+					Engine.Frame();
 					return true;
 				case "wait":
 					if (count != 2 || !Frames(words, 1, out frames)) return false;
 					Frames(frames);
 					return true;
 				case "joy":
+					// The stick held at (x, y) for the frames, then back to the centre.
 					float x, y;
 					if (count < 4 || !Frames(words, 4, out frames)) return false;
 					if (!float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out x)) return false;
@@ -89,6 +105,7 @@ namespace Play
 					stick.position = Vector2.zero;
 					return true;
 				case "button":
+					// Pressed for the frames, then released for one more frame so GetButtonUp fires.
 					if (count < 2 || !Frames(words, 2, out frames)) return false;
 					UltimateButton button = FindButton(words[1]);
 					if (button == null)
@@ -102,11 +119,13 @@ namespace Play
 					Engine.Frame();
 					return true;
 				case "click":
+					// A UI button's persistent call: the method on every script of the object.
 					if (count < 3) return false;
 					GameObject target = Find(words[1], output);
 					if (target != null) target.SendMessage(words[2], count > 3 ? Rest(line, 3) : null);
 					return true;
 				case "type":
+					// A text field's text.
 					if (count < 2) return false;
 					GameObject field = Find(words[1], output);
 					if (field != null) field.GetComponentInChildren<Text>().text = count > 2 ? Rest(line, 2) : "";
@@ -138,23 +157,9 @@ namespace Play
 		}
 
 		/// <summary>
-		/// Holds the keys for the frames, then releases them for one more frame so GetKeyUp fires.
-		/// As Unity's default input manager does, the arrow keys drive the "Horizontal" and
-		/// "Vertical" axes, LeftControl the "Fire1" button and LeftAlt "Fire2".
+		/// Holds or releases the keys. As Unity's default input manager does, the arrow keys drive
+		/// the "Horizontal" and "Vertical" axes, LeftControl the "Fire1" button and LeftAlt "Fire2".
 		/// </summary>
-		static void Press(string[] names, int frames)
-		{
-			List<KeyCode> keys = new List<KeyCode>();
-			foreach (string name in names)
-			{
-				keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), name, true));
-			}
-			SetKeys(keys, true);
-			Frames(frames);
-			SetKeys(keys, false);
-			Engine.Frame();
-		}
-
 		static void SetKeys(List<KeyCode> keys, bool down)
 		{
 			foreach (KeyCode key in keys)

@@ -101,20 +101,22 @@ namespace Play
 		}
 
 		/// <summary>
-		/// The one scene every level is built in. The Wizard's child camera is the main camera.
+		/// The one scene every level is built in. Besides the Wizard's own camera, the main camera
+		/// is a scene object tagged MainCamera, so Wizard.ResetValues finds one even while the
+		/// Wizard is switched off between levels.
 		/// </summary>
 		static void Inside()
 		{
 			Make("World", null);
 
 			GameObject wizard = Make("Wizard", null);
-			Camera main = Make("MainCamera", wizard).AddComponent<Camera>();
-			main.gameObject.tag = "MainCamera";
+			Make("WizardCamera", wizard).AddComponent<Camera>().gameObject.tag = "MainCamera";
 			wizard.AddComponent<CharacterController>();
 			wizard.AddComponent<FirstPersonController>();
 			wizard.AddComponent<WizardController>();
 
-			Make("UIHeartSlider", null).AddComponent<Slider>();
+			// Health starts at 50 and bottles add 15.
+			Make("UIHeartSlider", null).AddComponent<Slider>().maxValue = 100;
 			Make("UIScore", null).AddComponent<Text>();
 			Make("Inventory", null).AddComponent<Image>();
 			Make("StarScore", null).AddComponent<Image>();
@@ -124,18 +126,19 @@ namespace Play
 			Make("VirtualJoystickRegion", null).AddComponent<VirtualJoystickRegion>();
 
 			GameObject left = Make("LeftJ", null);
-			Joystick(left, "LJoy1");
-			FireButton(left, "LButton1");
+			Make("LJoy1", left).AddComponent<UltimateJoystick>().joystickName = "LJoy1";
+			Make("LButton1", left).AddComponent<UltimateButton>().buttonName = "LButton1";
 			GameObject right = Make("RightJ", null);
-			Joystick(right, "RJoy1");
-			FireButton(right, "RButton1");
+			Make("RJoy1", right).AddComponent<UltimateJoystick>().joystickName = "RJoy1";
+			Make("RButton1", right).AddComponent<UltimateButton>().buttonName = "RButton1";
 			GameObject dual = Make("DualJ", null);
-			Joystick(dual, "Joy1");
-			Joystick(dual, "Joy2");
-			FireButton(dual, "Button1");
+			Make("Joy1", dual).AddComponent<UltimateJoystick>().joystickName = "Joy1";
+			Make("Joy2", dual).AddComponent<UltimateJoystick>().joystickName = "Joy2";
+			Make("Button1", dual).AddComponent<UltimateButton>().buttonName = "Button1";
 
 			LoadMap load = Make("LoadMap", null).AddComponent<LoadMap>();
-			load._mainCamera = main;
+			load._mainCamera = Make("MainCamera", null).AddComponent<Camera>();
+			load._mainCamera.gameObject.tag = "MainCamera";
 			load._loading = Make("LoadingCamera", null).AddComponent<Camera>();
 			load._deadCamera = Make("DeadCamera", null).AddComponent<Camera>();
 			load.MainLight = Make("MainLight", null).AddComponent<Light>();
@@ -188,23 +191,6 @@ namespace Play
 				go.transform.SetParent(parent.transform);
 			}
 			return go;
-		}
-
-		// The name is set before the component wakes, as a scene's inspector values are.
-		static void Joystick(GameObject parent, string name)
-		{
-			GameObject go = Make(name, parent);
-			go.SetActive(false);
-			go.AddComponent<UltimateJoystick>().joystickName = name;
-			go.SetActive(true);
-		}
-
-		static void FireButton(GameObject parent, string name)
-		{
-			GameObject go = Make(name, parent);
-			go.SetActive(false);
-			go.AddComponent<UltimateButton>().buttonName = name;
-			go.SetActive(true);
 		}
 	}
 }

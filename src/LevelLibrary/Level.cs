@@ -57,7 +57,7 @@ namespace LevelLibrary
 				string line;
 				while ((line = reader.ReadLine()) != null)
 				{
-					lines.Add(line.Replace("\r", ""));
+					lines.Add(line);
 				}
 			}
 			if (lines.Count == 0)

@@ -78,13 +78,12 @@ namespace UnityEngine
         {
             if (activeSelfField == value)
                 return;
-            bool was = activeInHierarchy;
             activeSelfField = value;
-            ActivationChanged(was);
+            ActivationChanged();
         }
 
         // run Awake/OnEnable/OnDisable over the subtree after its activity may have changed
-        internal void ActivationChanged(bool wasActive)
+        internal void ActivationChanged()
         {
             if (destroyed || !inScene)
                 return;

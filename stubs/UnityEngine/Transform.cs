@@ -222,10 +222,8 @@ namespace UnityEngine
                 rotation = rot;
                 localScaleField = parentField == null ? scale : Div(scale, parentField.lossyScale);
             }
-            if (p != null && p.gameObject.inScene && !go.inScene)
-                go.MarkInScene();
             if (go.activeInHierarchy != wasActive)
-                go.ActivationChanged(wasActive);
+                go.ActivationChanged();
         }
 
         internal void SetParentRaw(Transform p)
