@@ -14,11 +14,6 @@ namespace UnityEngine
             get { return current != null; }
         }
 
-        public bool IsPlaying(string name)
-        {
-            return current == name;
-        }
-
         public bool Play(string animation)
         {
             current = animation;
