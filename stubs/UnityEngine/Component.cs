@@ -33,12 +33,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return gameObjectField.tag; }
-            set { gameObjectField.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return gameObjectField.CompareTag(tag);
@@ -47,11 +41,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObjectField.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObjectField.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -67,16 +56,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             return gameObjectField.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return gameObjectField.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            gameObjectField.SendMessage(methodName, value);
         }
 
         internal override void DestroyNow()
@@ -215,30 +194,6 @@ namespace UnityEngine
             if (co != null)
                 co.methodName = methodName;
             return co;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-            {
-                if (co.Root == routine)
-                    co.Stop();
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-            {
-                if (co.methodName == methodName)
-                    co.Stop();
-            }
         }
 
         public void StopAllCoroutines()

@@ -42,11 +42,6 @@ namespace UnityEngine
             get { return transformField; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public string tag
         {
             get { return tagField; }

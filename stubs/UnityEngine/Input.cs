@@ -153,7 +153,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -255,11 +254,6 @@ namespace UnityEngine
             return keys.Contains(key);
         }
 
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return keys.Contains(key) && !keysBefore.Contains(key);
-        }
-
         public static bool GetKeyUp(KeyCode key)
         {
             return !keys.Contains(key) && keysBefore.Contains(key);
@@ -274,11 +268,6 @@ namespace UnityEngine
         public static bool GetButton(string buttonName)
         {
             return buttons.Contains(buttonName);
-        }
-
-        public static bool GetButtonDown(string buttonName)
-        {
-            return buttons.Contains(buttonName) && !buttonsBefore.Contains(buttonName);
         }
 
         public static bool GetButtonUp(string buttonName)
@@ -304,11 +293,6 @@ namespace UnityEngine
         public static Touch[] touches
         {
             get { return (Touch[])touchList.Clone(); }
-        }
-
-        public static Touch GetTouch(int index)
-        {
-            return touchList[index];
         }
 
         public static Gyroscope gyro

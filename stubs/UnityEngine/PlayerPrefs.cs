@@ -120,11 +120,6 @@ namespace UnityEngine
             Set(key, value);
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value);
-        }
-
         public static void SetString(string key, string value)
         {
             Set(key, value == null ? "" : value);
@@ -140,19 +135,6 @@ namespace UnityEngine
             object v;
             if (Values.TryGetValue(key, out v) && v is int)
                 return (int)v;
-            return defaultValue;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            object v;
-            if (Values.TryGetValue(key, out v) && v is float)
-                return (float)v;
             return defaultValue;
         }
 
@@ -172,18 +154,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-                Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
     }
 }

@@ -62,7 +62,7 @@ namespace UnityEngine
     }
 
     // A material keeps a shader and named properties. "_Color" (white) and "_MainTex" exist on every material;
-    // color, mainTexture and mainTextureOffset/Scale are those properties.
+    // color, mainTexture and mainTextureOffset are those properties.
     public class Material : Object
     {
         public Shader shader;
@@ -111,12 +111,6 @@ namespace UnityEngine
         {
             get { return GetTextureOffset("_MainTex"); }
             set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
         }
 
         public bool HasProperty(string name)

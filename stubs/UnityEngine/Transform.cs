@@ -46,12 +46,6 @@ namespace UnityEngine
             set { localScaleField = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotationField.eulerAngles; }
-            set { localRotationField = Quaternion.Euler(value); }
-        }
-
         // ---- world values ----
 
         public Vector3 position
@@ -91,11 +85,6 @@ namespace UnityEngine
         public Vector3 right
         {
             get { return rotation * new Vector3(1f, 0f, 0f); }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * new Vector3(0f, 1f, 0f); }
         }
 
         // ---- conversions ----

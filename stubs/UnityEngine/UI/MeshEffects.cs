@@ -59,17 +59,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool useGraphicAlpha
-        {
-            get { return m_UseGraphicAlpha; }
-            set
-            {
-                m_UseGraphicAlpha = value;
-                if (graphic != null)
-                    graphic.SetVerticesDirty();
-            }
-        }
-
         // verts[start..end) are copied to the end of the list; the vertices left at start..end become the
         // shadow: moved by (x, y) and coloured (alpha scaled by each vertex's own alpha with
         // useGraphicAlpha). So the copy drawn last, on top, is the unchanged mesh.

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.RectTransform, CanvasGroup and UIVertex: a Transform with a size (pivot in the
-// middle), a group's alpha/interactable/blocksRaycasts, and one vertex of a UI mesh.
+// middle), a group's alpha/interactable, and one vertex of a UI mesh.
 using System;
 
 namespace UnityEngine
@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public struct UIVertex

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI.Selectable, Button and Slider: interactable state (also switched off by a
-// non-interactable CanvasGroup above), and a slider value kept within minValue..maxValue.
+// non-interactable CanvasGroup above), and a slider value kept within 0..maxValue.
 using System;
 using UnityEngine.EventSystems;
 
@@ -35,16 +35,6 @@ namespace UnityEngine.UI
         private float minValueField;
         private float maxValueField = 1f;
         private float valueField;
-
-        public float minValue
-        {
-            get { return minValueField; }
-            set
-            {
-                minValueField = value;
-                this.value = valueField;
-            }
-        }
 
         public float maxValue
         {

@@ -10,16 +10,6 @@ namespace UnityEngine.UI
         private List<UIVertex> vertices = new List<UIVertex>();
         private List<int> indices = new List<int>();
 
-        public int currentVertCount
-        {
-            get { return vertices.Count; }
-        }
-
-        public int currentIndexCount
-        {
-            get { return indices.Count; }
-        }
-
         public void Clear()
         {
             vertices.Clear();
