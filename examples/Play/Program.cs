@@ -31,7 +31,7 @@ namespace Play
 	public static class Host
 	{
 		public const string Usage = "commands: press <Key>[+<Key>...] [frames] | wait <frames> | joy <name> <x> <y> [frames]"
-			+ " | button <name> [frames] | click <object> <method> [arg] | type <object> <text> | screen | quit";
+			+ " | button <name> [frames] | drag <x> <y> [frames] | click <object> <method> [arg] | type <object> <text> | screen | quit";
 
 		/// <summary>
 		/// Runs every command line of input until its end, "quit" or the game's Application.Quit,
@@ -103,6 +103,36 @@ namespace Play
 					stick.position = new Vector2(x, y);
 					Frames(frames);
 					stick.position = Vector2.zero;
+					return true;
+				case "drag":
+					// A finger put down in the joystick region, held (x, y) pixels from there for the
+					// frames, then lifted.
+					float dx, dy;
+					if (count < 3 || !Frames(words, 3, out frames)) return false;
+					if (!float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dx)) return false;
+					if (!float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out dy)) return false;
+					VirtualJoystickRegion[] regions = UnityEngine.Object.FindObjectsOfType<VirtualJoystickRegion>();
+					if (regions.Length == 0)
+					{
+						output.WriteLine("no active VirtualJoystickRegion");
+						return true;
+					}
+					Rect area = regions[0].region;
+					Vector2 centre = new Vector2(area.x + area.width / 2, area.y + area.height / 2);
+					Touch touch = new Touch();
+					touch.fingerId = 1;
+					touch.position = centre;
+					touch.phase = TouchPhase.Began;
+					Input.SetTouches(new Touch[] { touch });
+					Engine.Frame();
+					touch.position = centre + new Vector2(dx, dy);
+					touch.phase = TouchPhase.Moved;
+					Input.SetTouches(new Touch[] { touch });
+					Frames(frames);
+					touch.phase = TouchPhase.Ended;
+					Input.SetTouches(new Touch[] { touch });
+					Engine.Frame();
+					Input.SetTouches(new Touch[0]);
 					return true;
 				case "button":
 					// Pressed for the frames, then released for one more frame so GetButtonUp fires.

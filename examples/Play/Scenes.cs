@@ -19,8 +19,8 @@ namespace Play
 		{
 			Engine.Scenes["Title"] = Title;
 			Engine.Scenes["Menu"] = Menu;
-			Engine.Scenes["Settings"] = MenuOnly;
-			Engine.Scenes["HighScore"] = MenuOnly;
+			Engine.Scenes["Settings"] = Settings;
+			Engine.Scenes["HighScore"] = HighScore;
 			Engine.Scenes["Credits"] = MenuOnly;
 			Engine.Scenes["NewHighScore"] = NewHighScore;
 			Engine.Scenes["Loading"] = Loading;
@@ -68,7 +68,11 @@ namespace Play
 					setup.levelButton.Add(button.AddComponent<Button>());
 				}
 			}
+			// The rating panel's buttons: RateScript's OnClickRate, OnClickNotNow and OpenQuitNoThanks.
 			GameObject rating = Make("RatingPanel", null);
+			Make("RateNow", rating).AddComponent<Button>();
+			Make("NotNow", rating).AddComponent<Button>();
+			Make("NoThanks", rating).AddComponent<Button>();
 			MakeMenuScript(panels).quitPanel = rating;
 			Make("RateScript", null).AddComponent<RateScript>().quitPanel = rating;
 		}
@@ -77,6 +81,25 @@ namespace Play
 		static void MenuOnly()
 		{
 			MakeMenuScript(new List<GameObject>());
+		}
+
+		// Settings also picks the custom level's file.
+		static void Settings()
+		{
+			MenuOnly();
+			Make("SettingsScript", null).AddComponent<SettingsScript>();
+		}
+
+		// The high-score table's ten rows, best first.
+		static void HighScore()
+		{
+			MenuOnly();
+			HighScoreScript table = Make("HighScoreScript", null).AddComponent<HighScoreScript>();
+			table.Rows = new List<Text>();
+			for (int i = 1; i <= 10; i++)
+			{
+				table.Rows.Add(Make("Row" + i, table.gameObject).AddComponent<Text>());
+			}
 		}
 
 		static MenuScript MakeMenuScript(List<GameObject> panels)
@@ -121,7 +144,11 @@ namespace Play
 			Make("Inventory", null).AddComponent<Image>();
 			Make("StarScore", null).AddComponent<Image>();
 
-			Make("QuitScript", null).AddComponent<QuitScript>().quitPanel = Make("QuitPanel", null);
+			// The quit panel's buttons: QuitScript's OnClickYes and OnClickNo.
+			GameObject quit = Make("QuitPanel", null);
+			Make("Yes", quit).AddComponent<Button>();
+			Make("No", quit).AddComponent<Button>();
+			Make("QuitScript", null).AddComponent<QuitScript>().quitPanel = quit;
 			Make("ButtonHit", null).AddComponent<ButtonHit>();
 			Make("VirtualJoystickRegion", null).AddComponent<VirtualJoystickRegion>();
 

@@ -21,23 +21,25 @@ namespace Game.Tests
 
 			List<Button> buttons = GameObject.Find("MainSetup").GetComponent<MainSetup>().levelButton;
 			string[] labels = new string[] { "1i", "2i", "3c" };
+			string[] icons = new string[] { "Score3", "Score2", "Score1" };
 			for (int i = 0; i < buttons.Count; i++)
 			{
 				bool open = i < labels.Length;
 				Text label = buttons[i].transform.Find("Text").GetComponent<Text>();
+				Image star = buttons[i].transform.Find("Star").GetComponent<Image>();
 				Assert.Equal(open, buttons[i].interactable);
 				Assert.Equal(open, label.enabled);
-				Assert.Equal(!open, buttons[i].transform.Find("Star").GetComponent<Image>().enabled);
+				Assert.Equal(!open, star.enabled);
+				Assert.Equal(open ? icons[i] : "Score0", buttons[i].transform.Find("Icon").GetComponent<Image>().sprite.name);
 				if (open)
 				{
 					Assert.Equal(labels[i], label.text);
 				}
+				else
+				{
+					Assert.Equal("Locked", star.sprite.name);
+				}
 			}
-			Assert.Equal(17, Count("Locked(Clone)"));
-			Assert.Equal(1, Count("Score3(Clone)"));
-			Assert.Equal(1, Count("Score2(Clone)"));
-			Assert.Equal(1, Count("Score1(Clone)"));
-			Assert.Equal(17, Count("Score0(Clone)"));
 
 			Assert.Equal(Color.blue, Label("ButtonLevel3").color);
 			Session.Run("click MenuScript OnClickLevel 2");
@@ -216,16 +218,6 @@ namespace Game.Tests
 		private static Text Label(string button)
 		{
 			return GameObject.Find(button).GetComponentInChildren<Text>();
-		}
-
-		private static int Count(string name)
-		{
-			int count = 0;
-			foreach (SpriteRenderer sprite in UnityEngine.Object.FindObjectsOfType<SpriteRenderer>())
-			{
-				if (sprite.name == name) count++;
-			}
-			return count;
 		}
 
 		private static void AssertPanel(MenuScript menu, int shown)

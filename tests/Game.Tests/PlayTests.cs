@@ -124,8 +124,8 @@ namespace Game.Tests
 			Session.Frames(1);
 			Assert.Equal("2", GameObject.Find("UIScore").GetComponent<Text>().text);
 			Assert.Equal(MapLoad.gMapState._lv, GameObject.Find("UIHeartSlider").GetComponent<Slider>().value);
-			Assert.Equal(Color.white, key.color);
-			Assert.Equal(Color.white, GameObject.Find("StarScore").GetComponent<Image>().color);
+			Assert.Equal("Key1", key.sprite.name);
+			Assert.Equal("Score" + MapLoad.gMapState.starProgress, GameObject.Find("StarScore").GetComponent<Image>().sprite.name);
 			Session.Place(5, 4);
 			Session.Place(5, 5);
 			Session.Frames(60);
@@ -261,8 +261,15 @@ namespace Game.Tests
 				Assert.Equal(PlatformerGame.GameMode.Dead, PlatformerGame._gameMode);
 				Assert.True(Session.Map()._deadCamera.enabled);
 				Assert.False(Session.Map()._mainCamera.enabled);
+				int score = MapLoad.gMapState._score;
 				Session.Run("wait 155");
 				Assert.Equal(scenes[run], SceneManager.GetActiveScene().name);
+				if (run == 0)
+				{
+					// the entry, saved with the score reached, heads the high-score screen
+					List<string> screen = Session.Run("type Name Ann\nclick NewHighScoreScript SaveHighScore\nwait 1\nclick MenuScript OnClickHighScore\nwait 2\nscreen");
+					Assert.Contains("text HighScoreScript/Row1: Ann " + score, screen);
+				}
 			}
 		}
 	}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Platformer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,23 +9,6 @@ namespace Game.Tests
 {
 	public class ScoreTests
 	{
-		[Fact]
-		public void ANewHighScoreIsSavedWithTheScoreReached()
-		{
-			Session.Start();
-			Session.Enter(1);
-			Session.Place(4, 2);
-			int score = MapLoad.gMapState._score;
-			Assert.True(score > 0);
-
-			Session.Run("click QuitScript OpenQuitPanel\nclick QuitScript OnClickYes\nwait 2");
-			Assert.Equal("NewHighScore", SceneManager.GetActiveScene().name);
-			Assert.Equal(score.ToString(), GameObject.Find("HighScore").GetComponent<Text>().text);
-			Session.Run("type Name Ann\nclick NewHighScoreScript SaveHighScore\nwait 1");
-			Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-			Assert.Equal("Ann " + score, new HighScore().Scores[0]);
-		}
-
 		[Fact]
 		public void BothEntriesKeepTheTenBestHighestFirst()
 		{
@@ -58,8 +42,10 @@ namespace Game.Tests
 			Assert.Equal("A 1000", table.Scores[0]);
 			Assert.Equal("J 100", table.Scores[9]);
 
-			table.ResetHighScore();
-			Assert.Equal("UNK 0", table.Scores[0]);
+			List<string> screen = Session.Run("press Space\nwait 2\nclick MenuScript OnClickHighScore\nwait 2\nscreen");
+			Assert.Contains("text HighScoreScript/Row10: J 100", screen);
+			screen = Session.Run("click HighScoreScript OnClickReset\nscreen");
+			Assert.Equal(10, screen.FindAll(delegate (string l) { return l.StartsWith("text HighScoreScript/Row") && l.EndsWith(": UNK 0"); }).Count);
 			Assert.Equal(0, PlayerPrefs.GetInt("0HScore", -1));
 			Assert.True(table.IsNewHighScore(1, 0));
 		}

@@ -24,7 +24,7 @@ namespace Game.Tests
 				{
 					Assert.Equal(root == layout[3], GameObject.Find(root) != null);
 				}
-				Drag(0, 100, 40);
+				Session.Run("drag 0 100 40");
 				Assert.Equal(new Vector2(2, 13), Session.Tile());
 
 				Session.Run("joy " + layout[4] + " 0 1 31");
@@ -44,12 +44,12 @@ namespace Game.Tests
 			{
 				Assert.Null(GameObject.Find(root));
 			}
-			Drag(0, 100, 40);
+			Session.Run("drag 0 100 40");
 			Assert.Equal(new Vector2(2, 12), Session.Tile());
 			float facing = Yaw();
-			Drag(100, 0, 10);
+			Session.Run("drag 100 0 10");
 			Assert.InRange(Turned(facing), 10f, 30f);
-			Drag(0, 50, 40);
+			Session.Run("drag 0 50 40");
 			Assert.Equal(new Vector2(2, 12), Session.Tile());
 
 			Assert.Equal(0, Shots());
@@ -67,25 +67,6 @@ namespace Game.Tests
 			Session.Start(prefs);
 			Session.Enter(0);
 			Session.Run("wait 40");
-		}
-
-		// A finger put down in the joystick region, then held (x, y) pixels from there for the frames and lifted.
-		private static void Drag(float x, float y, int frames)
-		{
-			Touch touch = new Touch();
-			touch.fingerId = 1;
-			touch.position = new Vector2(300, 300);
-			touch.phase = TouchPhase.Began;
-			Input.SetTouches(new Touch[] { touch });
-			Engine.Frame();
-			touch.position = new Vector2(300 + x, 300 + y);
-			touch.phase = TouchPhase.Moved;
-			Input.SetTouches(new Touch[] { touch });
-			Session.Frames(frames);
-			touch.phase = TouchPhase.Ended;
-			Input.SetTouches(new Touch[] { touch });
-			Engine.Frame();
-			Input.SetTouches(new Touch[0]);
 		}
 
 		private static float Yaw()
