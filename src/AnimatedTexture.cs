@@ -23,7 +23,7 @@ public class AnimatedTexture : MonoBehaviour
         {
             index++;
             if (index >= rows * columns) index = 0;
-            Vector2 offset = new Vector2((float)(index / columns) / rows, (float)index / columns - (index / columns));
+            Vector2 offset = new Vector2((float)index / columns - (index / columns), (float)(index / columns) / rows);
 
             GetComponent<Renderer>().sharedMaterial.SetTextureOffset("_MainTex", offset);
             yield return new WaitForSeconds(1F / framesPerSecond);

@@ -35,7 +35,7 @@ namespace Platformer
 
         private Texture2D LoadTexture2D(string asset)
         {
-            Texture2D tex = new Texture2D(2, 2);
+            Texture2D tex = null;
 
             tex = (Texture2D)Resources.Load(asset);
 

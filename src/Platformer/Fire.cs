@@ -172,8 +172,9 @@ namespace Platformer
                     }
                 }
 
-                // The first CharacterController under the sprite is the one UpdatePos moves.
-                _control = _fire1.GetComponentsInChildren<CharacterController>()[0];
+                // The first CharacterController under the sprite, inactive as it is, is the one
+                // UpdatePos moves.
+                _control = _fire1.GetComponentsInChildren<CharacterController>(true)[0];
             }
 
             Speed = GameScreen.speed * 3f;

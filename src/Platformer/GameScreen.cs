@@ -420,8 +420,6 @@ namespace Platformer
 		{
 			string tileName = Layer;
 			bool castshadow = true;
-			Edge = false;
-			Edge2 = false;
             
             // A "Map" layer is only a floor prefab at height 0.55 and returns before any base or
             // wall object is built.
@@ -1105,6 +1103,7 @@ namespace Platformer
                             var bl = ((GameObject)Object.Instantiate(_Score0));
                             _starScore.sprite = bl.GetComponent<SpriteRenderer>().sprite;
                             _starScore.color = Color.white;
+                            Object.DestroyImmediate(bl);
                             break;
                         }
                     case 1:
@@ -1112,6 +1111,7 @@ namespace Platformer
                             var bl = ((GameObject)Object.Instantiate(_Score1));
                             _starScore.sprite = bl.GetComponent<SpriteRenderer>().sprite;
                             _starScore.color = Color.white;
+                            Object.DestroyImmediate(bl);
                             break;
                         }
                     case 2:
@@ -1119,6 +1119,7 @@ namespace Platformer
                             var bl = ((GameObject)Object.Instantiate(_Score2));
                             _starScore.sprite = bl.GetComponent<SpriteRenderer>().sprite;
                             _starScore.color = Color.white;
+                            Object.DestroyImmediate(bl);
                             break;
                         }
                     case 3:
@@ -1126,6 +1127,7 @@ namespace Platformer
                             var bl = ((GameObject)Object.Instantiate(_Score3));
 							_starScore.sprite = bl.GetComponent<SpriteRenderer>().sprite;
 							_starScore.color = Color.white;
+							Object.DestroyImmediate(bl);
 							break;
                         }
 

@@ -138,9 +138,9 @@ namespace Platformer
             typem[22] = 162;//wall m
             typem[23] = 163;//wall n
             typem[24] = 164;//wall o
-            typem[4] = 165;//wall p
-            typem[8] = 166;//wall q
-            typem[9] = 167;//wall r
+            typem[25] = 165;//wall p
+            typem[26] = 166;//wall q
+            typem[27] = 167;//wall r
             typem[28] = 168;//wall s
             typem[29] = 170;//wall t
             typem[30] = 161;//wall u
@@ -1583,6 +1583,7 @@ namespace Platformer
                 else
                 {
                     GameScreen.UpdateTile(GetTile(tileX, tileY), mat, Material2, _colour.GetValue(tileX, tileY), prefabname);
+                    return GetTile(tileX, tileY);
                 }
 
 
@@ -2380,7 +2381,7 @@ namespace Platformer
         
         private MapTile Create2Prefabs(string lower, string upper, int x, int y,GameObject item,float prefabHeight)
         {
-           return Create2Prefabs(lower, upper, x, y, null,prefabHeight,0.55f);
+           return Create2Prefabs(lower, upper, x, y, item,prefabHeight,0.55f);
         }
         private MapTile Create2Prefabs(string lower, string upper, int x, int y,GameObject item,float prefabHeight,float prefabHeight2)
         {

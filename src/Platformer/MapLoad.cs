@@ -90,7 +90,7 @@ namespace Platformer
                     }
                     else
                     {
-                        stage = (int)((_startTime - (Target/2)) / ((Target / 2)/3));
+                        stage = (int)((_startTime - (Target/2)) / ((Target / 2)/3f));
                     }
                     if (stage != _stage)
                     {
@@ -226,6 +226,7 @@ namespace Platformer
                 }
                 catch (Exception exc)
                 {
+                    Debug.LogException(exc);
                 }
             }
             else

@@ -299,7 +299,7 @@ namespace Platformer
         {
             this.item = item;
 
-            if (_itemRend == null && item != null)
+            if (item != null)
             {
                 _itemRend = item.GetComponentsInChildren<Renderer>();
             }

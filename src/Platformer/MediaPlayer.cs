@@ -35,7 +35,9 @@ namespace Platformer
         internal static void Play(Song song)
         {
             audioSource.volume = 0.5f;
+            audioSource.clip = song.Clip;
             audioSource.gameObject.SetActive(true);
+            audioSource.Play();
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace Platformer
             if (_name.Length < 3)
             {
                 int start = 97, end = 122;
-                for (int i = start; i < end; i++)
+                for (int i = start; i <= end; i++)
                 {
                     if (Input.GetKeyUp((KeyCode)i))
                     {
@@ -83,6 +83,7 @@ namespace Platformer
                 if (_name.Length > 0) _name = _name.Substring (0, _name.Length - 1);
                 else _name = string.Empty;
             }
+            keyboard.text = _name;
         }
 
         private void GetScore(int index, out string name, out int score, out int difficulty)

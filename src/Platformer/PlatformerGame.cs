@@ -170,7 +170,7 @@ namespace Platformer
                 if (fc > 500)
                 {
                     fc = 0;
-                    for (int i = 1; i < fireq + 1; i++)
+                    for (int i = 0; i < fireq + 1; i++)
                     {
                         MapLoad.gMapState._fire[i].wobject_on = 0;
                     }

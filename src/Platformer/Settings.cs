@@ -97,6 +97,7 @@ namespace Platformer
                     SettingsName[(SettingsName.Count - 7)] = "Gfx High";
                     break;
                 case 3:
+                case 4:
                     SettingsValue[(SettingsName.Count - 7)] = 1;
                     SettingsName[(SettingsName.Count - 7)] = "Gfx Ultra";
                     break;
@@ -197,6 +198,7 @@ namespace Platformer
             PlayerPrefs.SetInt("JoyEnabled", Convert.ToInt16(VirtualJoystickRegion.VJEnabled));
             PlayerPrefs.SetInt("VJRight", Convert.ToInt16(VirtualJoystickRegion.VJRight));
             PlayerPrefs.SetInt("VJFollow", Convert.ToInt16(VirtualJoystickRegion.VJFollow));
+            PlayerPrefs.SetInt("VJDual", Convert.ToInt16(VirtualJoystickRegion.VJDual));
             PlayerPrefs.SetInt("MusicOn", Convert.ToInt16(MusicOn));
             PlayerPrefs.SetInt("Soundfx", Convert.ToInt16(Soundfx));
             PlayerPrefs.SetInt("Zoom", Convert.ToInt16(Zoom));

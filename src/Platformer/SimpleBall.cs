@@ -330,7 +330,7 @@ namespace Platformer
             }
             _go.transform.forward = new Vector3(direction.x, 0, direction.y);
             SetMapPosition(mapPosition);
-            _control = _go.GetComponentsInChildren<CharacterController>()[0];
+            _control = _go.GetComponentsInChildren<CharacterController>(true)[0];
             distance = 0;
             _go.SetActive(true);
             goSetActive(true);

@@ -113,9 +113,9 @@ namespace Platformer
 			}
 			_trans = _go.transform;
 			
-			_control = _go.GetComponentsInChildren<CharacterController>()[0];
-			_fps = _go.GetComponentsInChildren<FirstPersonController>()[0];
-			_camera = _go.GetComponentsInChildren<Camera>()[0];
+			_control = _go.GetComponentsInChildren<CharacterController>(true)[0];
+			_fps = _go.GetComponentsInChildren<FirstPersonController>(true)[0];
+			_camera = _go.GetComponentsInChildren<Camera>(true)[0];
 
 			_camera = GameObject.FindGameObjectsWithTag("MainCamera")[0].GetComponent<Camera>();
 			if (_audio == null)
@@ -342,10 +342,10 @@ namespace Platformer
 		{
 			wobject_num = -5;
 		
-			kx = (int)Pos.x;
-			ky = (int)Pos.y;
+			int tx = (int)Pos.x;
+			int ty = (int)Pos.y;
 		
-			Teleport(new Vector2(kx, ky));
+			Teleport(new Vector2(tx, ty));
 		}
 		
 		public void PickUpKey(Vector2 Pos)

@@ -224,10 +224,12 @@ namespace UnityEngine
             return result;
         }
 
-        // the root is always searched; inactive children (and what is below them) only with includeInactive
+        // inactive objects (the root too, and what is below them) are searched only with includeInactive
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> list = new List<Component>();
+            if (!includeInactive && !activeInHierarchy)
+                return list.ToArray();
             CollectComponents(type, includeInactive, list);
             return list.ToArray();
         }
