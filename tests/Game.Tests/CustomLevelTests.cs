@@ -32,8 +32,13 @@ namespace Game.Tests
 			Session.Run("wait 5");
 			Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
-			// a custom map with no rows leaves a void level, and play goes on
+			// a custom map with no rows leaves a void level, and play goes on, with the error told
+			StringWriter errors = new StringWriter();
+			TextWriter console = Console.Error;
+			Console.SetError(errors);
 			Start("");
+			Console.SetError(console);
+			Assert.Contains("level file is empty", errors.ToString());
 			Assert.Equal(0, MapLoad.gMapState._map._level.GetConvertedValue(4, 2));
 			Assert.Empty(MapLoad.gMapState._acid);
 		}

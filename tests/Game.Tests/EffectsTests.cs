@@ -42,7 +42,8 @@ namespace Game.Tests
 			MeshRenderer glowPart = Child(glow, "Part").AddComponent<MeshRenderer>();
 			glow.AddComponent<RainBow>();
 			MeshRenderer lava = new GameObject("Lava").AddComponent<MeshRenderer>();
-			lava.gameObject.AddComponent<AnimatedTexture>();
+			// a sheet of four columns and two rows
+			lava.gameObject.AddComponent<AnimatedTexture>().columns = 4;
 
 			Camera main = new GameObject("Main").AddComponent<Camera>();
 			main.gameObject.tag = "MainCamera";
@@ -116,8 +117,9 @@ namespace Game.Tests
 			Assert.InRange(fall.transform.position.y, 4.9875f, 5.0125f);
 			Assert.NotEqual(5f, fall.transform.position.y);
 			Assert.True(glowPart.material.color.b > glowColour.b);
-			Assert.Equal(new Vector2(0.5f, 0.5f), lava.sharedMaterial.GetTextureScale("_MainTex"));
-			Assert.NotEqual(offset, lava.sharedMaterial.GetTextureOffset("_MainTex"));
+			Assert.Equal(new Vector2(0.25f, 0.5f), lava.sharedMaterial.GetTextureScale("_MainTex"));
+			Assert.Equal(new Vector2(0f, 0.5f), offset);
+			Assert.Equal(new Vector2(0.5f, 0.5f), lava.sharedMaterial.GetTextureOffset("_MainTex"));
 			Assert.Equal(2f, main.transform.position.x, 3);
 			Assert.Equal(new Vector2(400, 200), miniMap.GetComponent<RectTransform>().sizeDelta);
 			Assert.Equal(54, eight.meshVertices.Count);

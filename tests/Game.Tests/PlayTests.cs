@@ -126,6 +126,8 @@ namespace Game.Tests
 			Assert.Equal(MapLoad.gMapState._lv, GameObject.Find("UIHeartSlider").GetComponent<Slider>().value);
 			Assert.Equal("Key1", key.sprite.name);
 			Assert.Equal("Score" + MapLoad.gMapState.starProgress, GameObject.Find("StarScore").GetComponent<Image>().sprite.name);
+			// the icon's prefab copy is not left in the scene
+			Assert.Null(GameObject.Find("Score" + MapLoad.gMapState.starProgress + "(Clone)"));
 			Session.Place(5, 4);
 			Session.Place(5, 5);
 			Session.Frames(60);

@@ -96,6 +96,17 @@ namespace Game.Tests
 			Assert.Contains("score=0 fire=1 key=none stars=3/3 tile=9,5", Session.Status("wait 150"));
 			Assert.EndsWith("tile=6,6", Session.Status("wait 60"));
 
+			// A key carried through the teleport still opens its door.
+			Session.Start();
+			Session.Enter(0);
+			TakeExit(3, "P4");
+			Session.Place(5, 2);
+			Assert.EndsWith("key=Key1 stars=3/3 tile=5,9", Session.Status("wait 200"));
+			Session.Place(5, 4);
+			Session.Place(5, 5);
+			Assert.Contains("key=none", Session.Status("wait 60"));
+			Assert.Equal(Map.tileType.Floor1, Cell(5, 5));
+
 			// S: a key door opens each quarter, releasing the small skulls.
 			Session.Start();
 			Session.Enter(0);
