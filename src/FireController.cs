@@ -67,7 +67,7 @@ public class FireController : MonoBehaviour {
           case "X":
               {
                   index = int.Parse(name.Substring(4));
-                  var mob = GetGameObject(type, index);
+                  var mob = GetMob(type, index);
                   int damage = MapLoad.gMapState._fire[_fireIndex].damage;
                   mob.Hit(damage);
                   break;
@@ -121,7 +121,7 @@ public class FireController : MonoBehaviour {
     }
   }
 
-  Platformer.IMob GetGameObject(string mobType, int index)
+  Platformer.IMob GetMob(string mobType, int index)
   {
     Platformer.IMob mob;
     // Each letter selects one of the shared mob lists; unknown letters give null.

@@ -69,10 +69,10 @@ public class MobController : MonoBehaviour
             string name = hit.controller.gameObject.name;
             if (name.StartsWith("Mob"))
             {
-                Platformer.IMob MobAcid = GetGameObject();
-                if (MobAcid != null)
+                Platformer.IMob mob = GetMob();
+                if (mob != null)
                 {
-                    MobAcid.AttackWiz = true;
+                    mob.AttackWiz = true;
                 }
             }
         }
@@ -82,10 +82,10 @@ public class MobController : MonoBehaviour
     {
         if (other.gameObject.name.StartsWith("Wizard"))
         {
-            Platformer.IMob gameObject = GetGameObject();
-            if (gameObject != null)
+            Platformer.IMob mob = GetMob();
+            if (mob != null)
             {
-                gameObject.TouchingWiz = true;
+                mob.TouchingWiz = true;
             }
         }
     }
@@ -93,16 +93,16 @@ public class MobController : MonoBehaviour
     {
         if (other.gameObject.name.StartsWith("Wizard"))
         {
-            Platformer.IMob gameObject = GetGameObject();
-            if (gameObject != null)
+            Platformer.IMob mob = GetMob();
+            if (mob != null)
             {
-                gameObject.TouchingWiz = false;
-                gameObject.AttackWiz = false;
+                mob.TouchingWiz = false;
+                mob.AttackWiz = false;
             }
         }
     }
 
-    private Platformer.IMob GetGameObject()
+    private Platformer.IMob GetMob()
     {
         switch (_MobType)
         {

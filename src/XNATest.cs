@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 public class XNATest : MonoBehaviour {
     public static Platformer.PlatformerGame game;
-    public static GameObject soungGo;
+    public static GameObject soundGo;
 
     // Use this for initialization
     private void Start () {
@@ -14,7 +14,7 @@ public class XNATest : MonoBehaviour {
             var audioGo = (GameObject)Instantiate (obj);
             audioGo.SetActive (false);
             DontDestroyOnLoad (audioGo);
-            soungGo = audioGo;
+            soundGo = audioGo;
             var audioSource = audioGo.GetComponent<AudioSource> ();
             if (audioSource == null) {
                 Platformer.MediaPlayer.AudioSource = audioGo.AddComponent<AudioSource>();

@@ -102,7 +102,7 @@ namespace Game.Tests
 			Assert.Equal(1, QualitySettings.GetQualityLevel());
 			Assert.Equal(2, Settings.Zoom);
 			Session.Run("press Space\nwait 2");
-			Assert.False(XNATest.soungGo.activeSelf);
+			Assert.False(XNATest.soundGo.activeSelf);
 			Session.Run("click MenuScript OnClickStart\nwait 10");
 			Assert.Equal(PlatformerGame.GameMode.Playing, PlatformerGame._gameMode);
 			Assert.False(GameObject.Find("Wizard").GetComponent<FirstPersonController>().sfx);
@@ -127,7 +127,7 @@ namespace Game.Tests
 			Assert.Equal(1, Settings.Gfx);
 			Assert.Equal(1, QualitySettings.GetQualityLevel());
 			Assert.False(Settings.Soundfx);
-			Assert.True(XNATest.soungGo.activeSelf);
+			Assert.True(XNATest.soundGo.activeSelf);
 			Assert.True(VirtualJoystickRegion.VJDual);
 			Assert.False(VirtualJoystickRegion.VJEnabled);
 		}

@@ -32,7 +32,7 @@ namespace Game.Tests
 		{
 			Engine.Reset();
 			XNATest.game = null;
-			XNATest.soungGo = null;
+			XNATest.soundGo = null;
 			MapLoad.gMapState = null;
 			PlatformerGame._gameMode = PlatformerGame.GameMode.Title;
 			PlatformerGame._Counter = 0;
