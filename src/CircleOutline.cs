@@ -68,8 +68,8 @@ public class CircleOutline : ModifiedShadow {
 
         // Rings are spaced evenly out to effectDistance. With two rings, ring 1 sits at half the
         // distance and ring 2 at the full distance.
-        float horizontalIncrement = (effectDistance.x / (float)circleCount);
-        float verticalIncrement = (effectDistance.y / (float)circleCount);
+        float horizontalIncrement = (effectDistance.x / circleCount);
+        float verticalIncrement = (effectDistance.y / circleCount);
 
         for (int circleIndex = 1; circleIndex <= m_circleCount; ++circleIndex)
         {

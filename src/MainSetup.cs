@@ -86,7 +86,6 @@ public class MainSetup : MonoBehaviour {
 				nl += (char)('`' + (maxlv % 10));
 			}
 
-			int c = 0;
 			int count = 0;
 			// Sums the single-digit star counts for the row's levels, with blanks or short strings
 			// counting 0. Integer division follows, so a total of 25 gives 2.
@@ -240,7 +239,6 @@ public class MainSetup : MonoBehaviour {
 	/// </summary>
 	public string GetStars() 
 	{
-		int x = 1;
 		string star = new string (' ', 200);
 		if (PlayerPrefs.HasKey("Stars")) {
 			star = PlayerPrefs.GetString("Stars");

@@ -7,7 +7,7 @@ public class Rotate : MonoBehaviour
 {
 	private void Update()
 	{
-		base.transform.eulerAngles += Time.deltaTime * Vector3.up * this.rotationsPerSecond * 360f;
+		transform.eulerAngles += Time.deltaTime * Vector3.up * this.rotationsPerSecond * 360f;
 	}
 
 	public float rotationsPerSecond = 0.1f;
