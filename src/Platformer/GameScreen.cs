@@ -214,8 +214,7 @@ namespace Platformer
 		/// shows up as a null field.
 		/// </summary>
 		Object FindObj(string name) {
-			Object pf = Resources.Load("Prefabs/" + name);
-			return pf;
+			return Resources.Load("Prefabs/" + name);
 		}
 
 		/// <summary>
@@ -270,10 +269,10 @@ namespace Platformer
 		/// </summary>
 		public static void OverDistance(ref MapTile currentItem)
 		{
-			if (currentItem == null || currentItem.go == (GameObject)null) return;
+			if (currentItem == null || currentItem.go == null) return;
 			
 			Vector2 v = new Vector2(currentItem.Actx, currentItem.Acty);
-			if (currentItem.go == (GameObject)null) return;
+			if (currentItem.go == null) return;
 			int wd = (int)Vector2.Distance (MapLoad.gMapState._wizard.mapPosition, v);
 			if (wd > 60) {
 				currentItem.setInvisible2 ();
@@ -364,9 +363,9 @@ namespace Platformer
 				Object prefab = Resources.Load ("Prefabs/" + folder + "/" + subfolder + "/" + prefabName);
 				GameObject go;
 
-				if (prefab == (Object)null) {
+				if (prefab == null) {
 					prefab = Resources.Load ("Prefabs/" + folder + "/" + prefabName);
-					if (prefab == (Object)null) 
+					if (prefab == null) 
 						go = new GameObject ();
 					else
 						go =((GameObject)Object.Instantiate (prefab));
@@ -392,7 +391,7 @@ namespace Platformer
 				// prefab without one skips this step.
 				Transform top = GameScreen.Search (go.transform, "Front");
 				if (top != null) {
-					GameObject fr = ((GameObject)top.gameObject);
+					GameObject fr = top.gameObject;
 					if (fr != null) {
 						MeshRenderer frontrend = fr.GetComponent<MeshRenderer> ();			
 						SetColour (frontrend, tileColor);
@@ -472,7 +471,7 @@ namespace Platformer
 				btrend.enabled = false;
 				bt.SetActive (false);
 
-			} else if (lowerfloorwallspr != (Material)null) {
+			} else if (lowerfloorwallspr != null) {
 				btrend.sharedMaterial = lowerfloorwallspr;
 			}
 
@@ -514,18 +513,18 @@ namespace Platformer
 
 				// The Front child of the base is the floor face. It keeps lowerfloorspr or is
 				// destroyed when no material is given, while the Left child is always hidden.
-				GameObject rtg = base1.transform.Find ("Front").gameObject;
+				GameObject front = base1.transform.Find ("Front").gameObject;
             base1.SetActive(true);
 				base1.transform.localPosition = GetVector(x / 6.25f + 0.08f, -y / 6.25f + 0.08f, 0.55f);
 
-				frontrend = rtg.GetComponent<MeshRenderer> ();
+				frontrend = front.GetComponent<MeshRenderer> ();
 				frontrend.castShadows = false;
             frontrend.receiveShadows = castshadow;
 
             GameObject lft = base1.transform.Find ("Left").gameObject;
 				lft.SetActive (false);
 
-				if (lowerfloorspr != (Material)null) {
+				if (lowerfloorspr != null) {
 					frontrend.sharedMaterial = lowerfloorspr;
 				} else {
 					frontrend.material = null;
@@ -533,7 +532,7 @@ namespace Platformer
 					killObj (ref frontrend);
 				}
 
-				if (lowerfloorspr != (Material)null) {
+				if (lowerfloorspr != null) {
 					frontrend.sortingLayerName = Layer;
 				}
 			// Force and special walls use their own prefab from Resources/Prefabs ("ForceWall" or
@@ -542,7 +541,7 @@ namespace Platformer
             {
                 UnityEngine.Object wallprefab = FindPrefab("ForceWall");
 
-                obj = (GameObject)(UnityEngine.Object)Object.Instantiate(wallprefab);
+                obj = (GameObject)Object.Instantiate(wallprefab);
                 obj.name = tileName;
                 obj.transform.parent = World.transform;
                 obj.transform.localPosition = GetVector(x / 6.25f + 0.08f, -y / 6.25f + 0.08f, 0.23f);
@@ -551,7 +550,7 @@ namespace Platformer
 			{
 				UnityEngine.Object wallprefab = GameScreen.FindPrefab(tileName);
 				
-				obj = (GameObject)(UnityEngine.Object)Object.Instantiate(wallprefab);
+				obj = (GameObject)Object.Instantiate(wallprefab);
 				obj.name = tileName;
 				obj.transform.parent = World.transform;
 				obj.transform.localPosition = GetVector(x / 6.25f + 0.08f, -y / 6.25f + 0.08f, 0.23f);
@@ -564,11 +563,11 @@ namespace Platformer
 				GameObject lt_inner = obj.transform.Find ("Left").gameObject;
 				obj.SetActive(true);
 
-				if (wallspr == (Material)null || !Edge) {
+				if (wallspr == null || !Edge) {
 					bt_inner.SetActive (false);
 					killObj (ref bt_inner);
 				}
-				if (wallspr == (Material)null || !Edge2) {
+				if (wallspr == null || !Edge2) {
 					lt_inner.SetActive (false);
 					killObj (ref lt_inner);
 				}
@@ -582,14 +581,14 @@ namespace Platformer
 				// With a wall material, each remaining side gets it on the layer's sorting layer
 				// and follows castshadow; without one, the collider and side renderers are turned
 				// off.
-				if (wallspr != (Material)null) {
-					if (bottomrend != (MeshRenderer)null) {
+				if (wallspr != null) {
+					if (bottomrend != null) {
 						bottomrend.sortingLayerName = Layer;
 						bottomrend.sharedMaterial = wallspr;
 						bottomrend.castShadows = castshadow;
 						bottomrend.receiveShadows = castshadow;
 						}
-					if (leftrend != (MeshRenderer)null) {
+					if (leftrend != null) {
 						leftrend.sortingLayerName = Layer;
 						leftrend.sharedMaterial = wallspr;
 						leftrend.castShadows = castshadow;
@@ -600,8 +599,8 @@ namespace Platformer
 				{
                         BoxCollider bc = obj.GetComponent<BoxCollider>();
                         bc.enabled = false;
-						if (bottomrend != (MeshRenderer)null) bottomrend.enabled = false;
-						if (leftrend != (MeshRenderer)null) leftrend.enabled = false;
+						if (bottomrend != null) bottomrend.enabled = false;
+						if (leftrend != null) leftrend.enabled = false;
 				}
 
 				// The wall's Front child becomes the top face, drawn on "TopFloor" with
@@ -705,8 +704,7 @@ namespace Platformer
 
         public static Object FindPrefab(string name)
         {
-            Object pf = Resources.Load("Prefabs/" + name);
-            return pf;
+            return Resources.Load("Prefabs/" + name);
         }
 
         /// <summary>
@@ -751,7 +749,7 @@ namespace Platformer
 
             for (int j = 0; j < mr.sharedMaterials.Length; j++)
             {
-                if (mr.sharedMaterials[j] != (Material)null && (mr.sharedMaterials[j].shader.name == replaceShader
+                if (mr.sharedMaterials[j] != null && (mr.sharedMaterials[j].shader.name == replaceShader
                     || mr.sharedMaterials[j].shader.name == Shader)
                     )
                 {
@@ -817,7 +815,7 @@ namespace Platformer
 
             for (int j = 0; j < mr.sharedMaterials.Length; j++)
             {
-                if (mr.sharedMaterials[j] != (Material)null && (mr.sharedMaterials[j].shader.name == replaceShader
+                if (mr.sharedMaterials[j] != null && (mr.sharedMaterials[j].shader.name == replaceShader
                     || mr.sharedMaterials[j].shader.name == Shader)
                     )
                 {
@@ -872,8 +870,7 @@ namespace Platformer
         /// later checks in the same call see it as gone.
         /// </summary>
         static void killObj (ref MeshRenderer rend) {
-			GameObject go = rend.gameObject;
-			Object.DestroyImmediate (go);
+			Object.DestroyImmediate (rend.gameObject);
 		}
 		static void killObj (ref GameObject go) {
 			Object.DestroyImmediate (go);
@@ -885,7 +882,7 @@ namespace Platformer
         /// </summary>
         public static GameObject CreateSprite2(float x, float y, UnityEngine.Object org, int height)
         {
-            if (org == (Object)null) return null;
+            if (org == null) return null;
 
             GameObject go = ((GameObject)Object.Instantiate(org));
             go.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
@@ -961,7 +958,7 @@ namespace Platformer
 		/// </summary>
 		public static void MoveGameObject3(ref Transform trans, float x, float y, float z)
         {
-            MoveGameObject2(ref trans, x, y, 0.32f - (float)(z) * 0.3f);
+            MoveGameObject2(ref trans, x, y, 0.32f - z * 0.3f);
         }
 
         /// <summary>
@@ -970,7 +967,7 @@ namespace Platformer
         /// </summary>
         public static void MoveGameObject4(ref Transform trans, float x, float y, float z)
         {
-            trans.localPosition = new Vector3(x, -2.5f + (float)(z) * 2.5f, y);
+            trans.localPosition = new Vector3(x, -2.5f + z * 2.5f, y);
         }
 
 		/// <summary>
@@ -988,7 +985,7 @@ namespace Platformer
 			py = -0.11f;
 			moveX = px + (x) / tileSize / 6.25f ;
 			moveY = py + ( y ) / tileSize / 6.25f ;
-			if (trans != (Object)null)
+			if (trans != null)
 				trans.localPosition = GetVector(moveX, -moveY, 0.2f - z * 0.32f + zoff + 0.1f );
 		}
 
@@ -999,7 +996,7 @@ namespace Platformer
         /// </summary>
         public static void SetMapPositon(Transform tran, ref Vector2 mapPosition, ref int height)
         {
-            if (tran == (Object)null) return;
+            if (tran == null) return;
             mapPosition.x = tran.localPosition.x;
             mapPosition.y = tran.localPosition.z;
             height = System.Convert.ToInt32((2.5f + tran.localPosition.y) / 2.229f * 100 + 100);
@@ -1013,30 +1010,30 @@ namespace Platformer
 		/// </summary>
 		public void Draw(int health, int score, int inventory, int starScore, Color invColor)
         {
-			if(_hearts == (Object)null) {
+			if(_hearts == null) {
                 GameObject uihearts = GameObject.Find("UIHeartSlider");
                 _hearts = uihearts.GetComponent<UnityEngine.UI.Slider>();
             }
 
-			if(_score == (Object)null) {
+			if(_score == null) {
                 GameObject uiscore = GameObject.Find("UIScore");
                 _score = uiscore.GetComponent<UnityEngine.UI.Text>();
             }
 
-            if (_inv == (Object)null)
+            if (_inv == null)
             {
                 GameObject ui_inv = GameObject.Find("Inventory");
                 _inv = ui_inv.GetComponent<UnityEngine.UI.Image>();
             }
 
-            if (_starScore == (Object)null)
+            if (_starScore == null)
             {
                 GameObject ui_scr = GameObject.Find("StarScore");
-                if (ui_scr != (Object)null)
+                if (ui_scr != null)
                     _starScore = ui_scr.GetComponent<UnityEngine.UI.Image>();
             }
 
-            _hearts.value = (float)health / 1.0f;            
+            _hearts.value = health;            
             _score.text = score.ToString();
 
 
@@ -1052,30 +1049,30 @@ namespace Platformer
 
                 _invNo = inventory;
                 switch (inventory) {
-                    case 20: {
-                        Object bl = Resources.Load(fldr + "Key1");
-                        GameObject obj = ((GameObject)Object.Instantiate(bl));
-                        _inv.sprite = obj.GetComponent<SpriteRenderer>().sprite;
+                    case (int)Map.tileType.Key1: {
+                        Object keyPrefab = Resources.Load(fldr + "Key1");
+                        GameObject key = ((GameObject)Object.Instantiate(keyPrefab));
+                        _inv.sprite = key.GetComponent<SpriteRenderer>().sprite;
                         _inv.color = Color.white;
-                        Object.DestroyImmediate(obj);
+                        Object.DestroyImmediate(key);
                         break;
                         }
-                    case 21:
+                    case (int)Map.tileType.Key2:
                         {
-                            Object bl = Resources.Load(fldr +"Key2");
-                            GameObject obj = ((GameObject)Object.Instantiate(bl));
-                            _inv.sprite = obj.GetComponent<SpriteRenderer>().sprite;
+                            Object keyPrefab = Resources.Load(fldr +"Key2");
+                            GameObject key = ((GameObject)Object.Instantiate(keyPrefab));
+                            _inv.sprite = key.GetComponent<SpriteRenderer>().sprite;
                             _inv.color = Color.white;
-                            Object.DestroyImmediate(obj);
+                            Object.DestroyImmediate(key);
                             break;
                         }
-                    case 50:
+                    case (int)Map.tileType.Key3:
                         {
-                            Object bl = Resources.Load(fldr +"Key3");
-                            GameObject obj = ((GameObject)Object.Instantiate(bl));
-                            _inv.sprite = obj.GetComponent<SpriteRenderer>().sprite;
+                            Object keyPrefab = Resources.Load(fldr +"Key3");
+                            GameObject key = ((GameObject)Object.Instantiate(keyPrefab));
+                            _inv.sprite = key.GetComponent<SpriteRenderer>().sprite;
                             _inv.color = Color.white;
-                            Object.DestroyImmediate(obj);
+                            Object.DestroyImmediate(key);
                             break;
                         }
                     default:
@@ -1089,7 +1086,7 @@ namespace Platformer
 
             // The raw value is remembered before capping at 3, so scores of 4 and 5 both show
             // three stars but still count as changes; a negative score clears the image.
-            if (_starScore != (Object)null && _starScoreValue != starScore)
+            if (_starScore != null && _starScoreValue != starScore)
             {
                 _starScoreValue = starScore;
 
@@ -1100,34 +1097,34 @@ namespace Platformer
                 {
                     case 0:
                         {
-                            var bl = ((GameObject)Object.Instantiate(_Score0));
-                            _starScore.sprite = bl.GetComponent<SpriteRenderer>().sprite;
+                            var starIcon = ((GameObject)Object.Instantiate(_Score0));
+                            _starScore.sprite = starIcon.GetComponent<SpriteRenderer>().sprite;
                             _starScore.color = Color.white;
-                            Object.DestroyImmediate(bl);
+                            Object.DestroyImmediate(starIcon);
                             break;
                         }
                     case 1:
                         {
-                            var bl = ((GameObject)Object.Instantiate(_Score1));
-                            _starScore.sprite = bl.GetComponent<SpriteRenderer>().sprite;
+                            var starIcon = ((GameObject)Object.Instantiate(_Score1));
+                            _starScore.sprite = starIcon.GetComponent<SpriteRenderer>().sprite;
                             _starScore.color = Color.white;
-                            Object.DestroyImmediate(bl);
+                            Object.DestroyImmediate(starIcon);
                             break;
                         }
                     case 2:
                         {
-                            var bl = ((GameObject)Object.Instantiate(_Score2));
-                            _starScore.sprite = bl.GetComponent<SpriteRenderer>().sprite;
+                            var starIcon = ((GameObject)Object.Instantiate(_Score2));
+                            _starScore.sprite = starIcon.GetComponent<SpriteRenderer>().sprite;
                             _starScore.color = Color.white;
-                            Object.DestroyImmediate(bl);
+                            Object.DestroyImmediate(starIcon);
                             break;
                         }
                     case 3:
                         {
-                            var bl = ((GameObject)Object.Instantiate(_Score3));
-							_starScore.sprite = bl.GetComponent<SpriteRenderer>().sprite;
+                            var starIcon = ((GameObject)Object.Instantiate(_Score3));
+							_starScore.sprite = starIcon.GetComponent<SpriteRenderer>().sprite;
 							_starScore.color = Color.white;
-							Object.DestroyImmediate(bl);
+							Object.DestroyImmediate(starIcon);
 							break;
                         }
 
