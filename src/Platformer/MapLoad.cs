@@ -350,16 +350,16 @@ namespace Platformer
                     //found the other number  
                     if (item2.number == item.number)
                     {
-                        var item3 = _levelKeys.GetValue(item2.x, item2.y, 0);
-                        var item4 = _levelKeys.GetValue(item2.x, item2.y, 1);
+                        var oldX = _levelKeys.GetValue(item2.x, item2.y, 0);
+                        var oldY = _levelKeys.GetValue(item2.x, item2.y, 1);
                         _levelKeys.SetValue(item2.x, item2.y, 0, item.x);
                         _levelKeys.SetValue(item2.x, item2.y, 1, item.y);
 
                         //swap the coords for door and key
-                        if (item3 > 0 && item4 > 0)
+                        if (oldX > 0 && oldY > 0)
                         {
-                            _levelKeys.SetValue(item.x, item.y, 0, item3);
-                            _levelKeys.SetValue(item.x, item.y, 1, item4);
+                            _levelKeys.SetValue(item.x, item.y, 0, oldX);
+                            _levelKeys.SetValue(item.x, item.y, 1, oldY);
                         }
                     }
 

@@ -417,11 +417,11 @@ namespace Platformer
             if (lowercombinedWallGo != null)
                 lowercombinedWallGo.SetActive(true);
 
-            bool destr = !destroyed;
+            bool notDestroyed = !destroyed;
             if (combinedGo != null)
-                combinedGo.SetActive(destr);
+                combinedGo.SetActive(notDestroyed);
             if (combinedWallGo != null)
-                combinedWallGo.SetActive(destr);
+                combinedWallGo.SetActive(notDestroyed);
             if (renderer != null)
                 renderer.enabled = true;
 
@@ -617,20 +617,18 @@ namespace Platformer
                 }
                 else
                 {
-                    GameObject go = (GameObject)GameObject.Instantiate(prefab);
-                    _miniMap = go;
+                    _miniMap = (GameObject)GameObject.Instantiate(prefab);
                 }
             }
             else
             {
-                GameObject go = (GameObject)GameObject.Instantiate(prefab);
-                _miniMap = go;
+                _miniMap = (GameObject)GameObject.Instantiate(prefab);
             }
             _miniMap.transform.parent =
                 MapLoad.gMapState._gameScreen._World.transform;
             _miniMap.name = "MiniMap";
             _miniMap.tag = "Floor";
-            _miniMap.transform.localPosition = GameScreen.GetVector((float)x / 6.25f + 0.08f, -(float)y / 6.25f + 0.08f, 2);
+            _miniMap.transform.localPosition = GameScreen.GetVector(x / 6.25f + 0.08f, -y / 6.25f + 0.08f, 2);
             //turn off until mostly shroud
             _miniMap.SetActive(false);
         }

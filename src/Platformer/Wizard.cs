@@ -158,7 +158,7 @@ namespace Platformer
 			// wizards current position
 			Vector3 currentMapPostion = GameScreen.ConvertFromMap(_trans.localPosition);
 			previousMapTilePosition = currentMapTilePosition;
-			currentMapTilePosition = new Vector2((int)Convert.ToInt32(currentMapPostion.x), (int)Convert.ToInt32(currentMapPostion.y));
+			currentMapTilePosition = new Vector2(Convert.ToInt32(currentMapPostion.x), Convert.ToInt32(currentMapPostion.y));
 
 			if (previousMapTilePosition != currentMapTilePosition)
 			{
@@ -401,13 +401,13 @@ namespace Platformer
 
 		private void SetUpDown(int destx, int desty, Map.tileType kb)
 		{
-			int tilesize = (int)16;
+			int tilesize = 16;
 
 			for (int y = 0; y < 90; y++)
 			{
 				for (int x = 0; x < 90; x++)
 				{
-					Map.tileType power = MapLoad.gMapState._map.wgetworld((int)(x * tilesize), (int)(y * tilesize));
+					Map.tileType power = MapLoad.gMapState._map.wgetworld(x * tilesize, y * tilesize);
 					int keyx = MapLoad.gMapState._map.keyx(x, y);
 					int keyy = MapLoad.gMapState._map.keyy(x, y);
 
@@ -685,17 +685,13 @@ namespace Platformer
 
 		public Vector2 mapCenterPosition()
 		{
-			Vector2 mapCenterPosition = new Vector2(mapPosition.x, mapPosition.y);
-
-			return mapCenterPosition;
+			return new Vector2(mapPosition.x, mapPosition.y);
 		}
 		
 		public Vector2 newMapCenterPosition()
 		{
 			// add half the tilesize for consistency
-			Vector2 mapCenterPosition = new Vector2(newPosition.x + halfTileSize, newPosition.y + halfTileSize);
-
-			return mapCenterPosition;
+			return new Vector2(newPosition.x + halfTileSize, newPosition.y + halfTileSize);
 		}
 
 		public void Teleport(Vector2 Pos)
