@@ -69,9 +69,9 @@ namespace Platformer
             _go = GameScreen.CreateSprite2(0, 0, GameScreen.Boss, height);
             _go.name = "MobX" + MapLoad.gMapState._Boss.Count;
             _trans = _go.transform;
-            _control = (CharacterController)_go.GetComponentsInChildren<CharacterController>()[0];
-            GameObject Canvas = _go.transform.Find("Canvas").gameObject;
-            _healthBar = Canvas.transform.Find("Slider").gameObject.GetComponent<UnityEngine.UI.Slider>();
+            _control = _go.GetComponentsInChildren<CharacterController>()[0];
+            GameObject canvas = _go.transform.Find("Canvas").gameObject;
+            _healthBar = canvas.transform.Find("Slider").gameObject.GetComponent<UnityEngine.UI.Slider>();
             _healthBar.maxValue = 200;
             _healthBar.value = 200;
             foreach (Transform trans in _trans)
@@ -82,7 +82,7 @@ namespace Platformer
                 }
 
             }
-            _anim = (Animation)_go.GetComponentsInChildren<Animation>()[0];
+            _anim = _go.GetComponentsInChildren<Animation>()[0];
             _anim.playAutomatically = true;
             wobject_on = 2;
             goSetActive(false);
@@ -106,11 +106,11 @@ namespace Platformer
                 if (value > 0 && value < 7)
                 {
                     if (_anim == null)
-                        _anim = (Animation)_go.GetComponentsInChildren<Animation>()[0];
+                        _anim = _go.GetComponentsInChildren<Animation>()[0];
 
                     if (_rend == null)
                     {
-                        _rend = (Renderer[])_go.GetComponentsInChildren<Renderer>();
+                        _rend = _go.GetComponentsInChildren<Renderer>();
                         _orgColour = _rend[0].material.color;
                     }
                     goSetActive(true);
@@ -156,7 +156,7 @@ namespace Platformer
             //do this when dead
             if (_death > 0)
             {
-                var flags = _control.Move(new Vector3(0, -0.1f,0));
+                _control.Move(new Vector3(0, -0.1f,0));
                 _death--;
                 return;
             }
@@ -239,10 +239,10 @@ namespace Platformer
                 if (_moodDistance > 0)
                 {
                     Vector3 diff = new Vector3(direction.x / 10, 0, direction.y * -1 / 10);
-                    float ck = _trans.localPosition.x; float ci = _trans.localPosition.z;
+                    float oldX = _trans.localPosition.x; float oldZ = _trans.localPosition.z;
                     _control.Move(diff);
 
-                    if (ck == _trans.localPosition.x && ci == _trans.localPosition.z)
+                    if (oldX == _trans.localPosition.x && oldZ == _trans.localPosition.z)
                     {
                         direction.y = 0;
                         direction.x = 0;
@@ -328,21 +328,21 @@ namespace Platformer
             {
                 direction.y = 0;
                 direction.x = 0;
-                float ck = MapLoad.gMapState._wizard.mapPosition.x;
-                float ci = MapLoad.gMapState._wizard.mapPosition.y;
-                if (Math.Abs(mapPosition.x - ck) > 1)
+                float wizX = MapLoad.gMapState._wizard.mapPosition.x;
+                float wizY = MapLoad.gMapState._wizard.mapPosition.y;
+                if (Math.Abs(mapPosition.x - wizX) > 1)
                 {
-                    if (mapPosition.x < ck)
+                    if (mapPosition.x < wizX)
                         direction.x = 1;
-                    if (mapPosition.x > ck)
+                    if (mapPosition.x > wizX)
                         direction.x = -1;
                 }
 
-                if (Math.Abs(mapPosition.y - ci) > 1)
+                if (Math.Abs(mapPosition.y - wizY) > 1)
                 {
-                    if (mapPosition.y > ci)
+                    if (mapPosition.y > wizY)
                         direction.y = 1;
-                    if (mapPosition.y < ci)
+                    if (mapPosition.y < wizY)
                         direction.y = -1;
                 }
             }
@@ -369,21 +369,21 @@ namespace Platformer
         {
             direction.y = 0;
             direction.x = 0;
-            float ck = MapLoad.gMapState._wizard.mapPosition.x;
-            float ci = MapLoad.gMapState._wizard.mapPosition.y;
-            if (Math.Abs(mapPosition.x - ck) > 1)
+            float wizX = MapLoad.gMapState._wizard.mapPosition.x;
+            float wizY = MapLoad.gMapState._wizard.mapPosition.y;
+            if (Math.Abs(mapPosition.x - wizX) > 1)
             {
-                if (mapPosition.x < ck)
+                if (mapPosition.x < wizX)
                     direction.x = 1;
-                if (mapPosition.x > ck)
+                if (mapPosition.x > wizX)
                     direction.x = -1;
             }
 
-            if (Math.Abs(mapPosition.y - ci) > 1)
+            if (Math.Abs(mapPosition.y - wizY) > 1)
             {
-                if (mapPosition.y > ci)
+                if (mapPosition.y > wizY)
                     direction.y = 1;
-                if (mapPosition.y < ci)
+                if (mapPosition.y < wizY)
                     direction.y = -1;
             }
         }
@@ -434,7 +434,7 @@ namespace Platformer
                 int aa = Random.Range(0, 3);
                 _currentState = moodState.Hitting;
                 _anim.CrossFade("attack0" + aa);
-                _hit = (int)(GameScreen.stopWait * (2)  );
+                _hit = GameScreen.stopWait * 2;
                 Vector3 dirToTarget = ((new Vector3 (MapLoad.gMapState._wizard._trans.position.x, _model.transform.position.y,MapLoad.gMapState._wizard._trans.position.z ) ) - _model.transform.position);
 
                 // Rotate towards target.
@@ -487,15 +487,15 @@ namespace Platformer
         {
             Vector3 diff = new Vector3(direction.x / 10, 0, direction.y * -1 / 10);
             int counter = 0;
-            float _gravity = -3f;
+            float gravity = -3f;
             if (_control.isGrounded)
                 counter = 0;
             if (!_control.isGrounded)
                 counter++;
             if (counter == 1)
-                diff += _trans.TransformDirection(new Vector3(0, _gravity * Time.deltaTime, 0));
+                diff += _trans.TransformDirection(new Vector3(0, gravity * Time.deltaTime, 0));
 
-            CollisionFlags flags = _control.Move(diff);
+            _control.Move(diff);
             GameScreen.SetMapPositon(_trans, ref mapPosition, ref height);
 
         }
@@ -579,8 +579,8 @@ namespace Platformer
         {
             ordMapPosition.x = mapPosition.x;
             ordMapPosition.y = mapPosition.y;
-            Map.tileType a = MapLoad.gMapState._map.wgetworld((int)ordMapPosition.x, (int)ordMapPosition.y);
-            if (a == Map.tileType.Floor1)
+            Map.tileType maptile = MapLoad.gMapState._map.wgetworld((int)ordMapPosition.x, (int)ordMapPosition.y);
+            if (maptile == Map.tileType.Floor1)
             {
                 wobject_on = -1;                //cannot add more mob, item, sprite
                 return;
@@ -588,13 +588,13 @@ namespace Platformer
             _fade = 0;
             if (_rend == null)
             {
-                _rend = (Renderer[])_go.GetComponentsInChildren<Renderer>();
+                _rend = _go.GetComponentsInChildren<Renderer>();
                 _orgColour = _rend[0].material.color;
             }
             setColour(new Color(1, 1, 1, _fade));
             setTransparent();
             if (_anim == null)
-                _anim = (Animation)_go.GetComponentsInChildren<Animation>()[0];
+                _anim = _go.GetComponentsInChildren<Animation>()[0];
 
             _anim.Play("walk");
 

@@ -91,8 +91,8 @@ namespace Platformer
 		{
 			_fires = fires;
 			_gameScreen = gameScreen;
-			mapPosition = (Vector2)GameScreen.ConvertFromMap2 (new Vector3 ((startPos.x + 0.05f) / 6.25f, (startPos.y + (-0.11f)) / 6.25f, height));
-			ordMapPosition = (Vector2)new Vector3 (mapPosition.x, mapPosition.y, height);
+			mapPosition = GameScreen.ConvertFromMap2 (new Vector3 ((startPos.x + 0.05f) / 6.25f, (startPos.y - 0.11f) / 6.25f, height));
+			ordMapPosition = new Vector3 (mapPosition.x, mapPosition.y, height);
 
 			_speed = GameScreen.speed / 2;
 			if (_speed == 0) {
@@ -112,10 +112,10 @@ namespace Platformer
 				}
 			}
 
-			GameObject obj = _go.transform.Find ("Canvas").gameObject;
+			GameObject canvas = _go.transform.Find ("Canvas").gameObject;
 
-			GameObject g = obj.transform.Find ("Slider").gameObject;
-			_healthBar = g.GetComponent<Slider> ();
+			GameObject slider = canvas.transform.Find ("Slider").gameObject;
+			_healthBar = slider.GetComponent<Slider> ();
 
 			_healthBar.maxValue = 80.0f;
 			_healthBar.value = 80.0f;
@@ -177,7 +177,7 @@ namespace Platformer
 				return;
 			}
 			else if (_death > 0) {
-					CollisionFlags collisionFlags = _control.Move (new Vector3(0.0F, -0.1F, 0.0F));
+					_control.Move (new Vector3(0.0F, -0.1F, 0.0F));
 					this._death--;
 					return;
 			}
@@ -216,10 +216,10 @@ namespace Platformer
 					direction.x = 0;
 				}
 
-				Quaternion matrix4 = GetTargetDirection (direction);
-				if (_model.transform.rotation != matrix4) {
+				Quaternion targetRotation = GetTargetDirection (direction);
+				if (_model.transform.rotation != targetRotation) {
 					_model.transform.rotation = Quaternion.Slerp (
-						_model.transform.rotation, matrix4, Time.deltaTime * 4.0f);
+						_model.transform.rotation, targetRotation, Time.deltaTime * 4.0f);
 				}
 
 				if (_stop > 0) {
@@ -275,10 +275,10 @@ namespace Platformer
 				}
 
 
-				Quaternion matrix4 = GetTargetDirection (direction);
-				if (_model.transform.rotation != matrix4) {
+				Quaternion targetRotation = GetTargetDirection (direction);
+				if (_model.transform.rotation != targetRotation) {
 					_model.transform.rotation = Quaternion.Slerp (
-						_model.transform.rotation, matrix4, Time.deltaTime * 4.0f);
+						_model.transform.rotation, targetRotation, Time.deltaTime * 4.0f);
 				}
 
 				if (_stop > 0) {
@@ -303,18 +303,18 @@ namespace Platformer
 		private void Move ()
 		{
 			Vector3 forward = new Vector3 (direction.x / 50, 0, direction.y * -1 / 50);
-			int num = 0;
-			float num2 = -3f;
+			int counter = 0;
+			float gravity = -3f;
 			if (_control.isGrounded) {
-				num = 0;
+				counter = 0;
 			}
 			if (!_control.isGrounded) {
-				num++;
+				counter++;
 			}
-			if (num == 1) {
-				forward += _trans.TransformDirection (new Vector3 (0.0f, num2 * Time.deltaTime, 0.0f));
+			if (counter == 1) {
+				forward += _trans.TransformDirection (new Vector3 (0.0f, gravity * Time.deltaTime, 0.0f));
 			}
-			CollisionFlags collisionFlags = _control.Move (forward);
+			_control.Move (forward);
 			GameScreen.SetMapPositon (_trans, ref mapPosition, ref height);
 		}//move 
 
@@ -337,26 +337,26 @@ namespace Platformer
 		}
 
 		private Quaternion GetTargetDirection (Vector2 curdirection) {
-			int num = 0;
+			int angle = 0;
 			if (curdirection.x == 1 && curdirection.y == -1) {
-				num = 45;
+				angle = 45;
 			} else if (curdirection.x == 1 && curdirection.y == 0) {
-				num = 90;
+				angle = 90;
 			} else if (curdirection.x == 1 && curdirection.y == 1) {
-				num = 135;
+				angle = 135;
 			} else if (curdirection.x == 0 && curdirection.y == 1) {
-				num = 180;
+				angle = 180;
 			} else if (curdirection.x == -1 && curdirection.y == 1) {
-				num = 225;
+				angle = 225;
 			} else if (curdirection.x == -1 && curdirection.y == 0) {
-				num = 270;
+				angle = 270;
 			} else if (curdirection.x == -1 && curdirection.y == -1) {
-				num = 315;
+				angle = 315;
 			} else if (curdirection.x == 0 && curdirection.y == -1) {
-				num = 360;
+				angle = 360;
 			} 
 
-			return Quaternion.Euler(0, num, 0);
+			return Quaternion.Euler(0, angle, 0);
 		}
 
 		private void ResetPos ()
@@ -421,10 +421,10 @@ namespace Platformer
 
 		public void CreatAcid ()
 		{
-			int i;
+			int curTile;
 			int tx = (int)mapPosition.x + tileSize / 2;
 			int ty = (int)mapPosition.y + tileSize / 2;
-			i = GetCurrentTile (tx, ty);
+			curTile = GetCurrentTile (tx, ty);
 
 			if (_fade < _orgColour.a) {
 				setColour (new Color(_orgColour.r, _orgColour.g, _orgColour.b, _fade));
@@ -440,14 +440,12 @@ namespace Platformer
 
 		private Vector2 NewPosition (Vector2 direction, int speed)
 		{
-			Vector2 newpos = new Vector2 (mapPosition.x + direction.x * speed, mapPosition.y + direction.y * speed);
-			return newpos;
+			return new Vector2 (mapPosition.x + direction.x * speed, mapPosition.y + direction.y * speed);
 		}
 
 		private void UpdatePos (Vector2 direction, int speed)
 		{
-			Vector2 newpos = NewPosition (direction, speed);
-			this.mapPosition = newpos;
+			this.mapPosition = NewPosition (direction, speed);
 		}
 
 		private int GetCurrentTile (int x, int y)

@@ -75,8 +75,8 @@ namespace Platformer
 		public Knight (ref Map map, ref GameScreen gameScreen,  Vector2 startPos, ref List<Fire> fires, ref int height)
 		{
 			_fires = fires;
-			mapPosition = (Vector2)GameScreen.ConvertFromMap2 (new Vector3 ((startPos.x + 0.05f) / 6.25f, (startPos.y + (-0.11f)) / 6.25f, (float)height));
-			ordMapPosition = (Vector2)new Vector3 (mapPosition.x, mapPosition.y, (float)height);
+			mapPosition = GameScreen.ConvertFromMap2 (new Vector3 ((startPos.x + 0.05f) / 6.25f, (startPos.y - 0.11f) / 6.25f, height));
+			ordMapPosition = new Vector3 (mapPosition.x, mapPosition.y, height);
 			_speed = GameScreen.speed;
 			_go = GameScreen.CreateSprite2 (0, 0, GameScreen.Knight, height);
 			_go.name = "MobN" + MapLoad.gMapState._knight.Count;
@@ -164,7 +164,7 @@ namespace Platformer
 				return;
 			}
 			else if (_death > 0) {
-				CollisionFlags collisionFlags = _control.Move (new Vector3(0.0F, -0.1F, 0.0F));
+				_control.Move (new Vector3(0.0F, -0.1F, 0.0F));
 				this._death--;
 				return;
 			}
@@ -201,10 +201,10 @@ namespace Platformer
 				direction.x = 0;
 			}
 
-			Quaternion matrix4 = GetTargetDirection (direction);
-			if (_model.transform.rotation != matrix4) {
+			Quaternion targetRotation = GetTargetDirection (direction);
+			if (_model.transform.rotation != targetRotation) {
 				_model.transform.rotation = Quaternion.Slerp (
-					_model.transform.rotation, matrix4, Time.deltaTime * 4.0f);
+					_model.transform.rotation, targetRotation, Time.deltaTime * 4.0f);
 			}
 
 			if (_stop > 0) {
@@ -242,44 +242,44 @@ namespace Platformer
 		}//update()
 
 		private Quaternion GetTargetDirection (Vector2 curdirection) {
-			int num = 0;
+			int angle = 0;
 			if (curdirection.x == 1 && curdirection.y == -1) {
-				num = 45;
+				angle = 45;
 			} else if (curdirection.x == 1 && curdirection.y == 0) {
-				num = 90;
+				angle = 90;
 			} else if (curdirection.x == 1 && curdirection.y == 1) {
-				num = 135;
+				angle = 135;
 			} else if (curdirection.x == 0 && curdirection.y == 1) {
-				num = 180;
+				angle = 180;
 			} else if (curdirection.x == -1 && curdirection.y == 1) {
-				num = 225;
+				angle = 225;
 			} else if (curdirection.x == -1 && curdirection.y == 0) {
-				num = 270;
+				angle = 270;
 			} else if (curdirection.x == -1 && curdirection.y == -1) {
-				num = 315;
+				angle = 315;
 			} else if (curdirection.x == 0 && curdirection.y == -1) {
-				num = 360;
+				angle = 360;
 			} 
 
-			return Quaternion.Euler(0, num, 0);
+			return Quaternion.Euler(0, angle, 0);
 		}
 
 		private void Move ()
 		{
 			
 			Vector3 direct = new Vector3 (direction.x / 30, 0, direction.y * -1 / 30);
-			int num = 0;
-			float num2 = -3f;
+			int counter = 0;
+			float gravity = -3f;
 			if (_control.isGrounded) {
-				num = 0;
+				counter = 0;
 			}
 			if (!_control.isGrounded) {
-				num++;
+				counter++;
 			}
-			if (num == 1) {
-				direct += _trans.TransformDirection (new Vector3 (0.0f, num2 * Time.deltaTime, 0.0f));
+			if (counter == 1) {
+				direct += _trans.TransformDirection (new Vector3 (0.0f, gravity * Time.deltaTime, 0.0f));
 			}
-			CollisionFlags collisionFlags = _control.Move (direct);
+			_control.Move (direct);
 			GameScreen.SetMapPositon (_trans, ref mapPosition, ref height);
 		}//move 
 
@@ -356,10 +356,10 @@ namespace Platformer
 
 		public void CreatSpider ()
 		{
-			int i;
+			int curTile;
 			int tx = (int)mapPosition.x + tileSize / 2;
 			int ty = (int)mapPosition.y + tileSize / 2;
-			i = GetCurrentTile (tx, ty);
+			curTile = GetCurrentTile (tx, ty);
 
 			if (_fade < _orgColour.a) {
 				setColour (new Color(_orgColour.r, _orgColour.g, _orgColour.b, _fade));

@@ -60,8 +60,8 @@ namespace Platformer
         {
             _fires = fires;
             _gameScreen = gameScreen;
-            mapPosition = (Vector2)GameScreen.ConvertFromMap2(new Vector3((startPos.x + 0.05f) / 6.25f, (startPos.y - .11f) / 6.25f, (float)height));
-            ordMapPosition = (Vector2)new Vector3(mapPosition.x, mapPosition.y, (float)height);
+            mapPosition = GameScreen.ConvertFromMap2(new Vector3((startPos.x + 0.05f) / 6.25f, (startPos.y - .11f) / 6.25f, height));
+            ordMapPosition = new Vector3(mapPosition.x, mapPosition.y, height);
             _speed = GameScreen.speed;
             _go = GameScreen.CreateSprite2(0, 0, GameScreen.SmallSkull, height);
             _go.name = "MobM" + MapLoad.gMapState._smallskull.Count;
@@ -141,7 +141,7 @@ namespace Platformer
 
             if (_death > 0)
             {
-                var flags = _control.Move(new Vector3(0, -0.01f, 0));
+                _control.Move(new Vector3(0, -0.01f, 0));
                 _death--;
                 return;
             }
@@ -172,7 +172,7 @@ namespace Platformer
             if (soverlap())
             {
                 _anim.CrossFade("attack3");
-                _hit = (int)(GameScreen.stopWait * 2);
+                _hit = GameScreen.stopWait * 2;
                 return;
             }
 
@@ -264,13 +264,13 @@ namespace Platformer
             }
             if (n == 1)
                 dir += _trans.TransformDirection(new Vector3(0, gravity * Time.deltaTime, 0));
-            CollisionFlags flags = _control.Move(dir);
+            _control.Move(dir);
             GameScreen.SetMapPositon(_trans, ref mapPosition, ref height);
         }
 
         public void Hit(int damage)
         {
-            lv = lv - damage; ;
+            lv = lv - damage;
             if (lv < 1)
             {
                 _anim.CrossFade("death");
@@ -447,7 +447,7 @@ namespace Platformer
         public void CreatSkull()
         {
             int curTile;
-            int xx = (int)mapPosition.x + tileSize / 2; ;
+            int xx = (int)mapPosition.x + tileSize / 2;
             int yy = (int)mapPosition.y + tileSize / 2;
             curTile = GetCurrentTile(xx, yy);
             if (_fade < _orgColour.a)
@@ -466,15 +466,12 @@ namespace Platformer
         }
         Vector2 NewPosition(Vector2 direction, int speed)
         {
-            Vector2 newPos = new Vector2(mapPosition.x + (direction.x * speed), mapPosition.y + (direction.y * speed));
-            return newPos;
+            return new Vector2(mapPosition.x + (direction.x * speed), mapPosition.y + (direction.y * speed));
         }
 
         void UpdatePos(Vector2 direction, int speed)
         {
-            Vector2 newPos = NewPosition(direction, speed);
-
-            mapPosition = newPos;
+            mapPosition = NewPosition(direction, speed);
         }
         int GetCurrentTile(int x, int y)
         {

@@ -62,7 +62,7 @@ namespace Platformer
       _fires = fires;
 
       // need to start at 0.05, -0.11
-      mapPosition = GameScreen.ConvertFromMap2(new Vector3((startPos.x + 0.05f) / 6.25f, ((startPos.y + -0.11f) / 6.25f), height));
+      mapPosition = GameScreen.ConvertFromMap2(new Vector3((startPos.x + 0.05f) / 6.25f, (startPos.y - 0.11f) / 6.25f, height));
       ordMapPosition = new Vector3(mapPosition.x, mapPosition.y, height);
 
       _speed = GameScreen.speed;
@@ -71,8 +71,8 @@ namespace Platformer
       _trans = _go.transform;
       _control = _go.GetComponentsInChildren<CharacterController>()[0];
 
-      GameObject a = _go.transform.Find("Canvas").gameObject;
-      _healthBar = a.transform.Find("Slider").gameObject.GetComponent<Slider>();
+      GameObject canvas = _go.transform.Find("Canvas").gameObject;
+      _healthBar = canvas.transform.Find("Slider").gameObject.GetComponent<Slider>();
       _healthBar.maxValue = 50;
       _healthBar.value = 50;
 
@@ -155,7 +155,7 @@ namespace Platformer
       if (soverlap())
       {
         _anim.CrossFade("attack1");
-        _hit = (int)(GameScreen.stopWait * 2);
+        _hit = GameScreen.stopWait * 2;
         return;
       }
 
@@ -244,25 +244,25 @@ namespace Platformer
 
     private Quaternion GetTargetDirection(Vector2 curdirection)
     {
-      int a = 0;
+      int angle = 0;
       if (curdirection.x == 1 && curdirection.y == -1)
-        a = 45;
+        angle = 45;
       else if (curdirection.x == 1 && curdirection.y == 0)
-        a = 90;
+        angle = 90;
       else if (curdirection.x == 1 && curdirection.y == 1)
-        a = 135;
+        angle = 135;
       else if (curdirection.x == 0 && curdirection.y == 1)
-        a = 180;
+        angle = 180;
       else if (curdirection.x == -1 && curdirection.y == 1)
-        a = 225;
+        angle = 225;
       else if (curdirection.x == -1 && curdirection.y == 0)
-        a = 270;
+        angle = 270;
       else if (curdirection.x == -1 && curdirection.y == -1)
-        a = 315;
+        angle = 315;
       else if (curdirection.x == 0 && curdirection.y == -1)
-        a = 360;
+        angle = 360;
 
-      return Quaternion.Euler(0, a, 0);
+      return Quaternion.Euler(0, angle, 0);
     }
 
     private void Move()
@@ -271,17 +271,17 @@ namespace Platformer
 
       float gravity = -3f;
 
-      int wo = 0;
+      int counter = 0;
       if (_control.isGrounded)
-        wo = 0;
+        counter = 0;
 
       if (!_control.isGrounded)
-        wo++;
+        counter++;
 
-      if (wo == 1)
+      if (counter == 1)
         speedVector += _trans.TransformDirection(0, gravity * Time.deltaTime, 0);
 
-      CollisionFlags flags = _control.Move(speedVector);
+      _control.Move(speedVector);
       GameScreen.SetMapPositon(_trans, ref mapPosition, ref height);
     }
 
@@ -383,10 +383,10 @@ namespace Platformer
 
     public void CreatSpider()
     {
-      int nof = 0;
+      int curTile = 0;
       int xp = (int)mapPosition.x + tileSize / 2;
       int yp = (int)mapPosition.y + tileSize / 2;
-      nof = GetCurrentTile(xp, yp);
+      curTile = GetCurrentTile(xp, yp);
       if (_fade < _orgColour.a)
       {
         setColour(new Color(_orgColour.r, _orgColour.g, _orgColour.b, _fade));
