@@ -155,7 +155,7 @@ namespace Platformer
             if (soverlap())
             {
                 _anim.CrossFade("Attack1h1");
-                _hit = (int)(GameScreen.stopWait*2);
+                _hit = GameScreen.stopWait*2;
                 return;
             }
             statn = 1;
@@ -185,26 +185,26 @@ namespace Platformer
             else
             {
                 direction.y = 0; direction.x = 0;
-                float tpx= MapLoad.gMapState._wizard.mapPosition.x;
-                float tpy = MapLoad.gMapState._wizard.mapPosition.y;
-                if (Math.Abs(mapPosition.x - tpx) > 1)
+                float wizX= MapLoad.gMapState._wizard.mapPosition.x;
+                float wizY = MapLoad.gMapState._wizard.mapPosition.y;
+                if (Math.Abs(mapPosition.x - wizX) > 1)
                 {
-                    if (mapPosition.x < tpx) direction.x = 1;
-                    if (mapPosition.x > tpx) direction.x = -1;
+                    if (mapPosition.x < wizX) direction.x = 1;
+                    if (mapPosition.x > wizX) direction.x = -1;
                 }
-                if (Math.Abs(mapPosition.y - tpy) > 1)
+                if (Math.Abs(mapPosition.y - wizY) > 1)
                 {
-                    if (mapPosition.y > tpy) direction.y = 1;
-                    if (mapPosition.y < tpy) direction.y = -1;
+                    if (mapPosition.y > wizY) direction.y = 1;
+                    if (mapPosition.y < wizY) direction.y = -1;
                 }
                 Quaternion target = GetTargetDirection(direction);
                 if (_model.transform.rotation != target)
                     _model.transform.rotation = Quaternion.Slerp(_model.transform.rotation, target, Time.deltaTime * 4f);
                 if (_stop > 0) { --_stop; return; }
-                float tpx2 = _trans.localPosition.x;
+                float tpx = _trans.localPosition.x;
                 float tpz = _trans.localPosition.z;
                 Move();
-                if (tpx2 != _trans.localPosition.x || tpz != _trans.localPosition.z)
+                if (tpx != _trans.localPosition.x || tpz != _trans.localPosition.z)
                     _anim.CrossFade("Walk");
                 else
                 {
@@ -217,15 +217,15 @@ namespace Platformer
         {
             Vector3 newpos = new Vector3(direction.x / 60f, 0f, direction.y * -1 / 60f);
 
-            int _gravityCount = 0;
-            float _jumpSpeed = -3f; // default: -3.0
+            int counter = 0;
+            float gravity = -3f; // default: -3.0
 
             if (_control.isGrounded)
-                _gravityCount = 0;
+                counter = 0;
             if (!_control.isGrounded)
-                _gravityCount++;
-            if (_gravityCount == 1)
-                newpos += _trans.TransformDirection(new Vector3(0, _jumpSpeed * Time.deltaTime, 0));
+                counter++;
+            if (counter == 1)
+                newpos += _trans.TransformDirection(new Vector3(0, gravity * Time.deltaTime, 0));
 
 
             CollisionFlags flags = _control.Move(newpos);

@@ -319,8 +319,7 @@ namespace Platformer
 
         Vector2 NewPosition(Vector2 direction, float speed)
         {
-            Vector2 position = new Vector2(mapPosition.x + (direction.x * speed), mapPosition.y + (direction.y * speed));
-            return position;
+            return new Vector2(mapPosition.x + (direction.x * speed), mapPosition.y + (direction.y * speed));
         }
 
         void UpdatePos(Vector2 direction, float speed)

@@ -157,8 +157,8 @@ namespace Platformer
                     return;
                 }
             }
-            int savex = (int)Math.Round((float)direction.x);
-            int savey = (int)Math.Round((float)direction.y);
+            int savex = (int)Math.Round(direction.x);
+            int savey = (int)Math.Round(direction.y);
 
             if (type == Map.tileType.Force4)
             {
@@ -198,7 +198,7 @@ namespace Platformer
             }
             if (type == Map.tileType.Special2)
             {
-                direction.x = (int)Math.Round((float)direction.y);
+                direction.x = (int)Math.Round(direction.y);
                 direction.y = savex * -1;
                 SetMapPositionMiddle(new Vector2(x, y));
                 _go.transform.forward = new Vector3(direction.x, 0, direction.y);
@@ -235,17 +235,16 @@ namespace Platformer
 
         public void SetMapPositionMiddle(Vector2 newMapPosition)
         {
-            int half_x = (int)((int)(newMapPosition.x / 16)) * 16 + 8;
-            int half_y = (int)((int)(newMapPosition.y / 16)) * 16 + 8;
+            int half_x = (int)(newMapPosition.x / 16) * 16 + 8;
+            int half_y = (int)(newMapPosition.y / 16) * 16 + 8;
             half_x *= 2;
             half_y *= 2;
-            Vector2 pos = (Vector2)GameScreen.ConvertFromMap(newMapPosition);
+            Vector2 pos = GameScreen.ConvertFromMap(newMapPosition);
             SetMapPosition(pos);
         }
         Vector2 NewPosition(Vector2 direction, float speed)
         {
-            Vector2 np = new Vector2(mapPosition.x + direction.x * speed, mapPosition.y + direction.y * speed);
-            return np;
+            return new Vector2(mapPosition.x + direction.x * speed, mapPosition.y + direction.y * speed);
         }
         private void UpdatePos(Vector2 direction, float speed)
         {
@@ -315,17 +314,17 @@ namespace Platformer
                 _go.SetActive(false);
                 if (Settings.Gfx == 0)
                 {
-                    GameObject l1 = null;
+                    GameObject lightObj = null;
                     foreach (Transform child in _trans.transform)
                     {
                         if (child.gameObject.name == "BallLight")
                         {
-                            l1 = child.gameObject;
+                            lightObj = child.gameObject;
                         }
                     }
-                    if (l1 != null)
+                    if (lightObj != null)
                         if (Settings.Gfx == 0)
-                            l1.SetActive(false);
+                            lightObj.SetActive(false);
                 }
             }
             _go.transform.forward = new Vector3(direction.x, 0, direction.y);

@@ -72,7 +72,7 @@ namespace Platformer
         public Skull(ref GameScreen gameScreen, Vector2 startPos, ref List<Fire> fires, ref int height)
         {
             _fires = fires;
-            mapPosition = (Vector2)GameScreen.ConvertFromMap2(new Vector3((startPos.x + 0.2f) / 6.25f, (startPos.y + 0.2f) / 6.25f, height));
+            mapPosition = GameScreen.ConvertFromMap2(new Vector3((startPos.x + 0.2f) / 6.25f, (startPos.y + 0.2f) / 6.25f, height));
             ordMapPosition = new Vector3(mapPosition.x, mapPosition.y, height);
             _speed = GameScreen.speed;
             _go = GameScreen.CreateSprite2(0, 0, GameScreen.Skull, height);
@@ -134,8 +134,8 @@ namespace Platformer
             key_y = (int)(mapPosition.y) + half;
             float disp = 0.3f;
             Vector3 a = MapLoad.gMapState._wizard._trans.position;
-            Vector3 b = new Vector3(MapLoad.gMapState._wizard._trans.position.x, _go.transform.position.y, MapLoad.gMapState._wizard._trans.position.z) - _go.transform.position;
-            Quaternion rt = Quaternion.LookRotation(-b, Vector3.down);
+            Vector3 toWizard = new Vector3(MapLoad.gMapState._wizard._trans.position.x, _go.transform.position.y, MapLoad.gMapState._wizard._trans.position.z) - _go.transform.position;
+            Quaternion rt = Quaternion.LookRotation(-toWizard, Vector3.down);
             _go.transform.rotation = Quaternion.Slerp(_go.transform.rotation, rt, Time.deltaTime * 2.0f);
             Vector2.SmoothDamp(mapPosition, MapLoad.gMapState._wizard.mapPosition, ref direction, disp, 1, 1);
         }
@@ -228,8 +228,8 @@ namespace Platformer
             {
                 _rect.x = mapPosition.x;
                 _rect.y = mapPosition.y;
-                _rect.width = ((float)10);
-                _rect.height = ((float)10);
+                _rect.width = 10;
+                _rect.height = 10;
                 return _rect;
             }
         }

@@ -57,8 +57,8 @@ namespace Platformer
         {
             _fires = fires;
 
-            mapPosition = (Vector2)GameScreen.ConvertFromMap2(new Vector3((startPos.x + 0.05f) / 6.25f, (startPos.y - .11f) / 6.25f, (float)height));
-            ordMapPosition = (Vector2)new Vector3(mapPosition.x, mapPosition.y, (float)height);
+            mapPosition = GameScreen.ConvertFromMap2(new Vector3((startPos.x + 0.05f) / 6.25f, (startPos.y - .11f) / 6.25f, height));
+            ordMapPosition = new Vector3(mapPosition.x, mapPosition.y, height);
             _speed = GameScreen.speed;
             _go = GameScreen.CreateSprite2(0, 0, GameScreen.Spider, height);
             _go.name = "MobS" + MapLoad.gMapState._spider.Count;
@@ -176,7 +176,7 @@ namespace Platformer
             if (soverlap())
             {
                 _anim.CrossFade("attack1");
-                _hit = (int)(GameScreen.stopWait * 2);
+                _hit = GameScreen.stopWait * 2;
                 return;
             }
 
