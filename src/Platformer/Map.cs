@@ -1145,7 +1145,7 @@ namespace Platformer
 
 		        if (GetTile(tileX,tileY)==null)
 		        {
-                    SetTile(tileX, tileY, new MapTile(null, null, (float)tileX,(float)tileY, Color.white, null, false));
+                    SetTile(tileX, tileY, new MapTile(null, null, tileX, tileY, Color.white, null, false));
 
 			        return GetTile(tileX,tileY);	
 		        }
@@ -1248,8 +1248,7 @@ namespace Platformer
                 {
                  //This is a pool of water with water level 1
                  int floorHeight = GetTileValue(tileX, tileY);
-                 MapTile tt33=Create2PrefabsSameLevel("lower","floor61",tileX, tileY,0.585f,0.25f);
-                 return tt33;
+                 return Create2PrefabsSameLevel("lower","floor61",tileX, tileY,0.585f,0.25f);
 
                 }
                 else
@@ -1738,10 +1737,10 @@ namespace Platformer
                         case tileType.KingSpiderGenerator:
                         {
                             UnityEngine.Object prefab = LoadPrefab(subFolder, "SpiderGen");
-                            GameObject largeSkullGen = (GameObject) MonoBehaviour.Instantiate(prefab);
+                            GameObject spiderGen = (GameObject) MonoBehaviour.Instantiate(prefab);
 
-                            largeSkullGen.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
-                            dropObject = largeSkullGen;
+                            spiderGen.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
+                            dropObject = spiderGen;
                             break;
                         }
                         case tileType.KnightGenerator:
@@ -1790,37 +1789,37 @@ namespace Platformer
 						case tileType.Force1:
 						{
                             UnityEngine.Object prefab = LoadPrefab(subFolder, "Force1");
-                            GameObject teleport = (GameObject) MonoBehaviour.Instantiate(prefab);
+                            GameObject force = (GameObject) MonoBehaviour.Instantiate(prefab);
 
-                            teleport.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
-                            dropObject = teleport;
+                            force.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
+                            dropObject = force;
                             break;
 						}
 						case tileType.Force2:
 						{
                             UnityEngine.Object prefab = LoadPrefab(subFolder, "Force2");
-                            GameObject teleport = (GameObject) MonoBehaviour.Instantiate(prefab);
+                            GameObject force = (GameObject) MonoBehaviour.Instantiate(prefab);
 
-                            teleport.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
-                            dropObject = teleport;
+                            force.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
+                            dropObject = force;
                             break;
 						}
 						case tileType.Force3:
 						{
                             UnityEngine.Object prefab = LoadPrefab(subFolder, "Force3");
-                            GameObject teleport = (GameObject) MonoBehaviour.Instantiate(prefab);
+                            GameObject force = (GameObject) MonoBehaviour.Instantiate(prefab);
 
-                            teleport.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
-                            dropObject = teleport;
+                            force.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
+                            dropObject = force;
                             break;
 						}
 						case tileType.Force4:
 						{
                             UnityEngine.Object prefab = LoadPrefab(subFolder, "Force4");
-                            GameObject teleport = (GameObject) MonoBehaviour.Instantiate(prefab);
+                            GameObject force = (GameObject) MonoBehaviour.Instantiate(prefab);
 
-                            teleport.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
-                            dropObject = teleport;
+                            force.transform.parent = MapLoad.gMapState._gameScreen._World.transform;
+                            dropObject = force;
                             break;
 						}
 		
@@ -1965,9 +1964,8 @@ namespace Platformer
 
         public  GameObject GetItemWithObject(int floorHeight, int x, int y, GameObject obj)
         {
-            GameObject dropobj=obj;
-            Transform transform = dropobj.transform;
-	        SpriteRenderer spriteRend = dropobj.GetComponent<SpriteRenderer>();
+            Transform transform = obj.transform;
+	        SpriteRenderer spriteRend = obj.GetComponent<SpriteRenderer>();
 	        if (spriteRend != null)
 	        {
 		        spriteRend.sortingLayerName = "Items";
@@ -2007,7 +2005,7 @@ namespace Platformer
 				GameScreen.MoveGameObject2(ref transform, x * GameScreen.tileSize + 6.5f, y * GameScreen.tileSize + 6.5f, 0.35f);
 			}
 
-            return dropobj;
+            return obj;
           
 
         }
@@ -2451,9 +2449,7 @@ namespace Platformer
 		
         private int GetShadow(int x, int y)
         {
-            int shadow = 47;
-
-            return shadow;
+            return 47;
         }
         
         public int keyx(int x,int y)
@@ -2532,7 +2528,7 @@ namespace Platformer
                 itemgo.transform.localScale=new Vector3(0.01f,0.01f,0.01f);
                 itemgo.SetActive(true);
 
-                var toberemove = _itemsToUpdate.Cast<MapTile>().Where(currentitem => currentitem.x == px && currentitem.y == py);
+                var toberemove = _itemsToUpdate.Where(currentitem => currentitem.x == px && currentitem.y == py);
                 
                 
                if(toberemove.Any())
@@ -2600,7 +2596,7 @@ namespace Platformer
                 itemgo.transform.localScale=new Vector3(0.01f,0.01f,0.01f);
              
 
-                var toberemove = _itemsToUpdate.Cast<MapTile>().Where(currentitem => currentitem.x == px && currentitem.y == py);
+                var toberemove = _itemsToUpdate.Where(currentitem => currentitem.x == px && currentitem.y == py);
                 
                 
                if(toberemove.Any())
