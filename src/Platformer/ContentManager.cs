@@ -29,17 +29,12 @@ namespace Platformer
             asset = Path.Combine("Content", asset);
             asset = asset.Replace("\\", "/");
 
-            Texture2D texture = LoadTexture2D(asset);
-            return texture;
+            return LoadTexture2D(asset);
         }
 
         private Texture2D LoadTexture2D(string asset)
         {
-            Texture2D tex = null;
-
-            tex = (Texture2D)Resources.Load(asset);
-
-            return tex;
+            return (Texture2D)Resources.Load(asset);
         }
 
 

@@ -129,20 +129,20 @@ namespace Platformer
           float normalX = VirtualJoystickRegion.VJRnormals.x;
           float normalY = VirtualJoystickRegion.VJRnormals.y;
           // The joystick must be pushed past 0.8 on an axis before a direction is set.
-          float position = 0.8f;
-          if (normalX > position)
+          float threshold = 0.8f;
+          if (normalX > threshold)
           {
               Right = true;
           }
-          else if (normalX < -position)
+          else if (normalX < -threshold)
           {
               Left = true;
           }
-          if (normalY > position)
+          if (normalY > threshold)
           {
               Up = true;
           }
-          if (normalY < -position)
+          if (normalY < -threshold)
           {
               Down = true;
           }

@@ -69,7 +69,7 @@ namespace Platformer
             }
             if (_name.Length < 3)
             {
-                int start = 97, end = 122;
+                int start = (int)KeyCode.A, end = (int)KeyCode.Z;
                 for (int i = start; i <= end; i++)
                 {
                     if (Input.GetKeyUp((KeyCode)i))

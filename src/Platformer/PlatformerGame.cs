@@ -1244,7 +1244,7 @@ namespace Platformer
                 // the entry leaves the queue so the next one starts on the next frame.
                 if (m.newHeight == m.currentHeight)
                 {
-                    SetPFFloorHeight((int)m.currentHeight, (int)m.item.x, (int)m.item.y);
+                    SetPFFloorHeight(m.currentHeight, (int)m.item.x, (int)m.item.y);
                     MapLoad.gMapState._map.platformToMove.Remove(m);
                 }
                 else
@@ -1395,9 +1395,9 @@ namespace Platformer
             {
                 for (int y = 0; y < 90; y++)
                 {
-                    Map.tileType a = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
+                    Map.tileType floorType = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
 
-                    if (a == Map.tileType.Up)
+                    if (floorType == Map.tileType.Up)
                     {
                         MapTile newtile = MapLoad.gMapState._map.GetTile(x, y);
                         int isGrey = 0;
@@ -1419,7 +1419,7 @@ namespace Platformer
                     }
                     else
                     {
-                        if (a == Map.tileType.Down)
+                        if (floorType == Map.tileType.Down)
                         {
                             MapTile newtile2 = MapLoad.gMapState._map.GetTile(x, y);
                             int isGrey = 0;
@@ -1449,18 +1449,18 @@ namespace Platformer
         /// </summary>
         private void AddSimpleBall(Vector2 mapPosition, Vector2 direction, int height, float speed,int dist,int damage)
         {
-            bool notFound = false;
+            bool found = false;
             foreach (SimpleBall item in MapLoad.gMapState._simpleBall)
             {
                 if (item.wobject_on == 0)
                 {
                     item.ordMapPosition = new Vector2(mapPosition.x, mapPosition.y);
                     item.StartBall(new Vector2(direction.x, direction.y), height, speed,dist,damage);
-                    notFound = true;
+                    found = true;
                     break;
                 }
             }
-            if (!notFound)
+            if (!found)
             {
                 SimpleBall simpleBall = new SimpleBall(new Vector2(mapPosition.x, mapPosition.y));
                 simpleBall.index = MapLoad.gMapState._simpleBall.Count;
@@ -1559,13 +1559,13 @@ namespace Platformer
             {
                 for (int y = 0; y < 90; y++)
                 {
-                    Map.tileType a = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
-                    if (a == Map.tileType.Exit)
+                    Map.tileType floorType = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
+                    if (floorType == Map.tileType.Exit)
                     {
                         int itemValue = MapLoad.gMapState._map.keyx(x, y);
                         if ((unlockedLevelDoor == itemValue))
                         {
-                            MapTile newTile = GameScreen.CreateTile((float)x, (float)y, Color.magenta, null, null,"ExitHelp" , 0.25f, "ExitHelp");
+                            GameScreen.CreateTile(x, y, Color.magenta, null, null,"ExitHelp" , 0.25f, "ExitHelp");
                             return;
                         }
                     }
@@ -1587,8 +1587,8 @@ namespace Platformer
                 {
                     for (int y = 0; y < 90; y++)
                     {
-                        Map.tileType a = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
-                        if (a == Map.tileType.Exit)
+                        Map.tileType floorType = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
+                        if (floorType == Map.tileType.Exit)
                         {
                             int itemValue = MapLoad.gMapState._map.keyx(x, y);
                             // With no opened door any exit matches, so the first exit in scan
@@ -1621,11 +1621,11 @@ namespace Platformer
                                 MapLoad.gMapState._wizard.Draw();
                                 // The direction uses the player's own height, so the rotation
                                 // turns only around the vertical axis toward the exit.
-                                Vector3 dirToWizard = new Vector3(newtile.go.transform.position.x, MapLoad.gMapState._wizard._trans.position.y, newtile.go.transform.position.z) - MapLoad.gMapState._wizard._trans.position;
-                                Quaternion rotation = Quaternion.LookRotation(dirToWizard, Vector3.up);
+                                Vector3 dirToExit = new Vector3(newtile.go.transform.position.x, MapLoad.gMapState._wizard._trans.position.y, newtile.go.transform.position.z) - MapLoad.gMapState._wizard._trans.position;
+                                Quaternion rotation = Quaternion.LookRotation(dirToExit, Vector3.up);
                                 MapLoad.gMapState._wizard._trans.localRotation = rotation;
-                                UnityStandardAssets.Characters.FirstPerson.FirstPersonController ml = MapLoad.gMapState._wizard._go.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
-                                ml.UpdateLook();
+                                UnityStandardAssets.Characters.FirstPerson.FirstPersonController control = MapLoad.gMapState._wizard._go.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
+                                control.UpdateLook();
                                 return;
                             }
                         }
@@ -1639,8 +1639,8 @@ namespace Platformer
                     for (int y = 0; y < 90; y++)
                     {
 
-                        Map.tileType a = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
-                        if (a == Map.tileType.Exit)
+                        Map.tileType floorType = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
+                        if (floorType == Map.tileType.Exit)
                         {
                             MapTile newtile = MapLoad.gMapState._map.GetTile(x, y);
                             int itemValue = MapLoad.gMapState._map.keyx(x, y);
@@ -1663,13 +1663,13 @@ namespace Platformer
                                 (y + dif) * GameScreen.tileSize + 6.5f);
                                 MapLoad.gMapState._wizard.SetStart(back);
                                 MapLoad.gMapState._wizard.Draw();
-                                Vector3 dirToWizard = new Vector3(newtile.go.transform.position.x, MapLoad.gMapState._wizard._trans.position.y, newtile.go.transform.position.z) - MapLoad.gMapState._wizard._trans.position;
+                                Vector3 dirToExit = new Vector3(newtile.go.transform.position.x, MapLoad.gMapState._wizard._trans.position.y, newtile.go.transform.position.z) - MapLoad.gMapState._wizard._trans.position;
                                 // The direction is negated so the player faces away from the exit
                                 // just used.
-                                Quaternion rotation = Quaternion.LookRotation(-dirToWizard, Vector3.up);
+                                Quaternion rotation = Quaternion.LookRotation(-dirToExit, Vector3.up);
                                 MapLoad.gMapState._wizard._trans.localRotation = rotation;
-                                UnityStandardAssets.Characters.FirstPerson.FirstPersonController ml = MapLoad.gMapState._wizard._go.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
-                                ml.UpdateLook();
+                                UnityStandardAssets.Characters.FirstPerson.FirstPersonController control = MapLoad.gMapState._wizard._go.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
+                                control.UpdateLook();
                                 return;
                             }
                         }
@@ -1696,8 +1696,8 @@ namespace Platformer
             {
                 for (int y = 0; y < 90; y++)
                 {
-                    Map.tileType a = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
-                    if (a == Map.tileType.Exit)
+                    Map.tileType floorType = MapLoad.gMapState._map.wgetworld(x * itemSize, y * itemSize);
+                    if (floorType == Map.tileType.Exit)
                     {
                         int itemValue = MapLoad.gMapState._map.keyx(x, y) + ((levelIndex / 10) * 10);
                         string itemStars = collectedStars.Substring(itemValue, 1);
@@ -1711,17 +1711,16 @@ namespace Platformer
                             {
                                 itemStarVal = 3;
                             }
-                            MapTile newTile;
                             switch (itemStarVal)
                             {
                                 case 1:
-                                    newTile = GameScreen.CreateTile((float)x, (float)y, Color.white, null, null, "Star1", -0.4f, "Star1");
+                                    GameScreen.CreateTile(x, y, Color.white, null, null, "Star1", -0.4f, "Star1");
                                     break;
                                 case 2:
-                                    newTile = GameScreen.CreateTile((float)x, (float)y, Color.white, null, null, "Star2", -0.4f, "Star2");
+                                    GameScreen.CreateTile(x, y, Color.white, null, null, "Star2", -0.4f, "Star2");
                                     break;
                                 case 3:
-                                    newTile = GameScreen.CreateTile((float)x, (float)y, Color.white, null, null, "Star3", -0.4f, "Star3");
+                                    GameScreen.CreateTile(x, y, Color.white, null, null, "Star3", -0.4f, "Star3");
                                     break;
                                 default:
                                     break;

@@ -17,7 +17,7 @@ namespace Platformer
         public static bool Soundfx = true;
         public static bool GfxAuto = true;
         public int SelectedItem = 1;
-        public int dsfSelectedItemY = 1;
+        public int SelectedItemY = 1;
         public int SelectedLevel = 1;
         public int fontSize = 10;
         public Settings()
