@@ -93,8 +93,8 @@ public class LoadMap : MonoBehaviour {
 			lv = MapLoad.gMapState._lv;
 			score = MapLoad.gMapState._score;
 		}
-		Platformer.Settings _settings = new Platformer.Settings ();
-		_settings.LoadSettings ();
+		Platformer.Settings settings = new Platformer.Settings ();
+		settings.LoadSettings ();
 
 		_LeftJ = LeftJ;
 		_RightJ = RightJ;
