@@ -1353,9 +1353,7 @@ namespace Platformer
 	        {
 		        int floorHeight = GetTileValue(tileX, tileY);
 		
-				MapTile item = Create2Prefabs("floor" + floorHeight, "NewDoor3", tileX, tileY);
-			
-				return item;
+				return Create2Prefabs("floor" + floorHeight, "NewDoor3", tileX, tileY);
 	        }
 
             if (_tiles[wallDraw] != null)
@@ -2387,14 +2385,14 @@ namespace Platformer
             int tileValue = GetTileValue(x, y);
             
             name = lower;
-            MapTile item1 = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, prefabHeight2);
+            MapTile lowerTile = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, prefabHeight2);
             
             name = upper;
-            MapTile item2 = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, item, name, prefabHeight);
+            MapTile upperTile = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, item, name, prefabHeight);
 
-            item2.SetLower(item1.go);
+            upperTile.SetLower(lowerTile.go);
             
-            return item2;
+            return upperTile;
         }
         
         private MapTile Create2Prefabs2(string lower, string upper, int x, int y)
@@ -2403,14 +2401,14 @@ namespace Platformer
             int tileValue = GetTileValue(x, y);
             
             name = lower;
-            MapTile item1 = GameScreen.CreateTile(x, y, Color.cyan, null, null, name, 0.55f );
+            MapTile lowerTile = GameScreen.CreateTile(x, y, Color.cyan, null, null, name, 0.55f );
             
             name = upper;
-            MapTile item2 = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, 0.23f);
+            MapTile upperTile = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, 0.23f);
 
-            item2.SetLower(item1.go);
+            upperTile.SetLower(lowerTile.go);
             
-            return item2;
+            return upperTile;
         }
 
         private MapTile Create2PrefabsSameLevel(string lower, string upper, int x, int y)
@@ -2421,14 +2419,14 @@ namespace Platformer
         private MapTile Create2PrefabsSameLevel(string lower, string upper, int x, int y, float prefabHeight)
         {
             string name = lower;
-            MapTile item1 = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, prefabHeight);
+            MapTile lowerTile = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, prefabHeight);
 
             name = upper;
-            MapTile item2 = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, prefabHeight);
+            MapTile upperTile = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, prefabHeight);
 
-            item2.SetLower(item1.go);
+            upperTile.SetLower(lowerTile.go);
 
-            return item2;
+            return upperTile;
         }
 
 		private MapTile Create2PrefabsSameLevel(string lower, string upper, int x, int y,float lowerprefabHeigh, float prefabHeight)
@@ -2437,13 +2435,13 @@ namespace Platformer
              int tileValue = GetTileValue(x, y);
             
             name = lower;
-            MapTile item1 = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, lowerprefabHeigh);
+            MapTile lowerTile = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, lowerprefabHeigh);
             
             name = upper;
-            MapTile item2 = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, prefabHeight);
+            MapTile upperTile = GameScreen.CreateTile(x, y, _colour.GetValue(x, y), null, null, name, prefabHeight);
 
-            item2.SetLower(item1.go);            
-            return item2;
+            upperTile.SetLower(lowerTile.go);            
+            return upperTile;
         }
 
 		
